@@ -1,0 +1,143 @@
+using System.Collections.Generic;
+using LitJson;
+
+public class DataPictureGroup
+{
+    private Dictionary<string, DataPicture> _dicPictures = new Dictionary<string, DataPicture>();
+
+    public Dictionary<string, DataPicture> dicPictures
+    {
+        get { return _dicPictures; }
+    }
+
+    /// <summary>
+    /// Returns null when the TID is unknown instead of throwing.
+    /// </summary>
+    public DataPicture GetImage(string TID)
+    {
+        DataPicture sys;
+        _dicPictures.TryGetValue(TID, out sys);
+        return sys;
+    }
+
+    /// <summary>
+    /// Returns IDs in dictionary order, which is not a defined order; use GetRankPictureList for a
+    /// stable one.
+    /// </summary>
+    public List<string> GetAllPictures()
+    {
+        List<string> list = new List<string>();
+        using (Dictionary<string, DataPicture>.ValueCollection.Enumerator enumerator = this._dicPictures.Values.GetEnumerator())
+        {
+            while (enumerator.MoveNext())
+            {
+                DataPicture current = enumerator.Current;
+                list.Add(current.TID);
+            }
+        }
+        return list;
+    }
+
+    public List<string> GetRankPictureList()
+    {
+        List<string> list = new List<string>();
+        List<DataPicture> list2 = new List<DataPicture>();
+        using (Dictionary<string, DataPicture>.ValueCollection.Enumerator enumerator = this._dicPictures.Values.GetEnumerator())
+        {
+            while (enumerator.MoveNext())
+            {
+                DataPicture current = enumerator.Current;
+                list2.Add(current);
+            }
+        }
+        // Sort uses the ordering DataPicture itself defines; it throws if DataPicture gives no
+        // comparison.
+        list2.Sort();
+        using (List<DataPicture>.Enumerator enumerator2 = list2.GetEnumerator())
+        {
+            while (enumerator2.MoveNext())
+            {
+                DataPicture current2 = enumerator2.Current;
+                list.Add(current2.TID);
+            }
+        }
+        return list;
+    }
+
+    public List<string> GetDefaultPictureList()
+    {
+        List<string> list = new List<string>();
+        List<DataPicture> list2 = new List<DataPicture>();
+        using (Dictionary<string, DataPicture>.ValueCollection.Enumerator enumerator = this._dicPictures.Values.GetEnumerator())
+        {
+            while (enumerator.MoveNext())
+            {
+                DataPicture current = enumerator.Current;
+                // Only pictures with order 0 make up the default set, returned in the same sorted
+                // order as the ranked list.
+                if (current.order == 0)
+                    list2.Add(current);
+            }
+        }
+        list2.Sort();
+        using (List<DataPicture>.Enumerator enumerator2 = list2.GetEnumerator())
+        {
+            while (enumerator2.MoveNext())
+            {
+                DataPicture current2 = enumerator2.Current;
+                list.Add(current2.TID);
+            }
+        }
+        return list;
+    }
+
+    public void Init()
+    {
+        LoadByLocal(AssetConfig.Instance.GetVersionFileName());
+    }
+
+    private void LoadByLocal(string name)
+    {
+        //版本信息只在本地存储和更新，不使用WWW读取
+        byte[] bin = DynamicFileControl.QueryFileContent(name);
+        GenData(bin);
+    }
+
+    /// <summary>
+    /// The bytes are written to the upgrade file before parsing, so they are stored even if the
+    /// format check then rejects them.
+    /// </summary>
+    public void UpdateVersionByServer(byte[] bin)
+    {
+        DynamicFileControl.ReplaceFileStream(bin, AssetConfig.Instance.UpgradeVersionName());
+        GenData(bin);
+    }
+
+    /// <summary>
+    /// A failed format check returns before Clear, so the current pictures stay loaded; a null
+    /// buffer also leaves them unchanged.
+    /// </summary>
+    private void GenData(byte[] bin)
+    {
+        if (bin != null)
+        {
+            bool isError = JsonHelper.VerifyFormat(bin);
+            if (isError == false)
+            {
+                return;
+            }
+            _dicPictures.Clear();
+            string jsonStr = StringHelper.ReadFromBytes(bin,false);
+            JSONNode jsonData = JSON.Parse(jsonStr);
+            int len = jsonData.Count;
+            for (int i = 0; i < len; i++)
+            {
+                DataPicture info = new DataPicture();
+                string TID = info.Load(i, jsonData[i]);
+                // Add throws on a repeated TID, leaving the dictionary partly filled with the
+                // entries read so far.
+                _dicPictures.Add(TID, info);
+            }
+        }
+    }
+}
