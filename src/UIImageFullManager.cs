@@ -328,7 +328,7 @@ public class UIImageFullManager : MonoBehaviour
         _dicPiecesTips.TryGetValue(index, out go);
         if (go != null)
         {
-            NGUIUIHelper.Instance.PlayFade(go,0,0.6f,0.2f);
+            NGUIUIHelper.Instance.PlayFade(go,0,0.6f,0.2f,4);
         }
     }
 

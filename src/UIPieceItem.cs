@@ -266,7 +266,7 @@ public class UIPieceItem : MonoBehaviour
 	private IEnumerator Vibrate(float delayTime)
 	{
 		yield return new WaitForSeconds (delayTime);
-		Vibration.Vibrate (AppConfig.TOUCH_VIBRATE_TIME);
+		VibrationManager.Instance.Vibrate ();
 	}
 		
 	public void SetNumberVisible(bool isVisible)

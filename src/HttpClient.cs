@@ -1,10 +1,12 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
-public class ServerManager : MonoBehaviour
+public class HttpClient : MonoBehaviour
 {
     public delegate void DelegateRequestCallback(bool success, byte[] data, string TID);
     private bool _isAvailable;
+    public readonly List<string> pendingRequests = new List<string>();   // urls under way
 
     public bool isAvailable
     {
@@ -15,7 +17,7 @@ public class ServerManager : MonoBehaviour
         }
     }
 
-    private static ServerManager _instance;
+    private static HttpClient _instance;
 
     /// <summary>
     /// handler may be null; TID is passed back unchanged so callers can tell concurrent downloads
@@ -23,7 +25,14 @@ public class ServerManager : MonoBehaviour
     /// </summary>
     public void Send(string url, string TID, float timeout, DelegateRequestCallback handler)
     {
-        StartCoroutine(SendCoroutine(url, TID, timeout, handler));
+        StartCoroutine(Pending(url, SendCoroutine(url, TID, timeout, handler)));
+    }
+
+    private IEnumerator Pending(string url, IEnumerator request)
+    {
+        pendingRequests.Add(url);
+        yield return request;
+        pendingRequests.Remove(url);
     }
 
     private IEnumerator SendCoroutine(string url, string TID, float timeout, DelegateRequestCallback handler)
@@ -116,16 +125,16 @@ public class ServerManager : MonoBehaviour
         Debug.Log("ServerConnected!!!");
     }
 
-    public static ServerManager Instance
+    public static HttpClient Instance
     {
         get
         {
             if (_instance == null)
             {
-                GameObject go = new GameObject("ServerManager");
+                GameObject go = new GameObject("HttpClient");
                 DontDestroyOnLoad(go);
 
-                _instance = go.AddComponent<ServerManager>();
+                _instance = go.AddComponent<HttpClient>();
             }
 
             return _instance;

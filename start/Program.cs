@@ -1,0 +1,145 @@
+// The host's part, done by Unity on a device: set the host settings, run the CDN replacement, place the scene
+// objects, add LowPolyGameInit and run frames, feeding the input typed on stdin.
+using System;
+using System.Collections.Concurrent;
+using System.Globalization;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+
+public static class GameHost
+{
+    /// <summary>The project's root folder (the one holding Resources/ and start/).</summary>
+    public static string FindRoot()
+    {
+        foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+        {
+            for (string dir = start; dir != null; dir = Path.GetDirectoryName(dir))
+            {
+                if (Directory.Exists(Path.Combine(dir, "Resources")) && Directory.Exists(Path.Combine(dir, "start")))
+                {
+                    return dir;
+                }
+            }
+        }
+        throw new DirectoryNotFoundException("run from inside the project folder");
+    }
+
+    /// <summary>
+    /// Loads the scene and adds LowPolyGameInit, whose Start runs on the first frame. configure runs on the
+    /// scene objects before that, as the inspector would (e.g. GameDebug's switches).
+    /// </summary>
+    public static void Start(string dataFolder, string cdnUrl, Action configure = null)
+    {
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        string root = FindRoot();
+        UnityHost.Reset();
+        Directory.CreateDirectory(dataFolder);
+        UnityHost.PersistentDataPath = dataFolder;
+        UnityHost.DataPath = Path.Combine(root, "start", "package");
+        UnityHost.StreamingAssetsPath = Path.Combine(UnityHost.DataPath, "assets");
+        UnityHost.ResourcesPath = Path.Combine(root, "Resources");
+        UnityHost.CdnUrl = cdnUrl;
+        foreach (string scene in Directory.GetFiles(Path.Combine(root, "start", "Scene"), "*.prefab"))
+        {
+            UnityHost.LoadScene(scene);
+        }
+        if (configure != null)
+        {
+            configure();
+        }
+        new GameObject("LowPolyGameInit").AddComponent<LowPolyGameInit>();
+    }
+}
+
+public static class Program
+{
+    const string Usage = "dotnet run --project start -- [seconds] [--offline] [--debug] [--test-server] [--delete-data] [--data DIR]";
+
+    public static int Main(string[] args)
+    {
+        float seconds = 30f;
+        bool offline = false;
+        string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "lowpoly");
+        bool debug = false, testServer = false, deleteData = false;
+        for (int i = 0; i < args.Length; i++)
+        {
+            switch (args[i])
+            {
+                case "--offline": offline = true; break;
+                case "--debug": debug = true; break;
+                case "--test-server": testServer = true; break;
+                case "--delete-data": deleteData = true; break;
+                case "--data": data = args[++i]; break;
+                default:
+                    if (!float.TryParse(args[i], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+                    {
+                        Console.WriteLine(Usage);
+                        return 2;
+                    }
+                    break;
+            }
+        }
+
+        CdnServer cdn = offline ? null : CdnServer.Start(Path.Combine(GameHost.FindRoot(), "start", "cdn"));
+        GameHost.Start(data, cdn == null ? null : cdn.Url, () =>
+        {
+            GameDebug switches = GameObject.Find("GameDebug").GetComponent<GameDebug>();
+            switches.DEBUG = debug;
+            switches.TEST_SERVER_DATA = testServer;
+            switches.DELETELOCALDATA = deleteData;
+        });
+
+        // Input typed while the game runs: "click PATH", "drag PATH dx dy", "key Escape", "quit".
+        ConcurrentQueue<string> commands = new ConcurrentQueue<string>();
+        new Thread(() => { string line; while ((line = Console.ReadLine()) != null) commands.Enqueue(line); }) { IsBackground = true }.Start();
+
+        DateTime end = DateTime.Now.AddSeconds(seconds);
+        while (DateTime.Now < end && !UnityHost.QuitRequested)
+        {
+            string command;
+            while (commands.TryDequeue(out command))
+            {
+                Feed(command.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+            }
+            UnityHost.Frame();
+            Thread.Sleep(10);
+        }
+        if (cdn != null)
+        {
+            cdn.Dispose();
+        }
+        Console.WriteLine(UnityHost.QuitRequested ? "Application quit." : "Stopped after " + seconds + " s.");
+        return 0;
+    }
+
+    static void Feed(string[] words)
+    {
+        if (words.Length == 0) return;
+        GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : null;
+        switch (words[0])
+        {
+            case "click" when target != null:
+                target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                break;
+            case "drag" when target != null && words.Length > 3:
+                Vector2 delta = new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture));
+                target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+                target.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
+                target.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+                target.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
+                target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+                break;
+            case "key" when words.Length > 1:
+                UnityHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+                break;
+            case "quit":
+                Application.Quit();
+                break;
+            default:
+                Console.WriteLine("unknown or not found: " + string.Join(" ", words));
+                break;
+        }
+    }
+}

@@ -1,0 +1,50 @@
+// Stand-in for the UTNotifications plug-in: keeps the scheduled local notifications in a list instead of the OS.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace UTNotifications
+{
+    public class ScheduledNotification
+    {
+        public int Id;
+        public DateTime FireTime;
+        public int IntervalSeconds;
+        public string Title, Text;
+    }
+
+    public class Manager
+    {
+        public static Manager Instance { get; } = new Manager();
+
+        public readonly List<ScheduledNotification> ScheduledNotifications = new List<ScheduledNotification>();
+        public bool NotificationsEnabled;
+
+        public bool Initialize(bool willHandleReceivedNotifications, int startId = 0, bool incrementalId = false)
+        {
+            Debug.Log("UTNotifications initialised");
+            return true;
+        }
+
+        public void SetNotificationsEnabled(bool enabled)
+        {
+            NotificationsEnabled = enabled;
+        }
+
+        public void CancelNotification(int id)
+        {
+            ScheduledNotifications.RemoveAll(n => n.Id == id);
+        }
+
+        public void ScheduleNotificationRepeating(int firstTriggerInSeconds, int intervalSeconds, string title, string text, int id,
+            IDictionary<string, string> userData = null, string notificationProfile = null)
+        {
+            ScheduledNotification n = new ScheduledNotification
+            {
+                Id = id, FireTime = DateTime.Now.AddSeconds(firstTriggerInSeconds), IntervalSeconds = intervalSeconds, Title = title, Text = text
+            };
+            ScheduledNotifications.Add(n);
+            Debug.Log("Notification " + id + " scheduled for " + n.FireTime.ToString("yyyy-MM-dd HH:mm:ss") + ", every " + intervalSeconds + " s: " + title + " / " + text);
+        }
+    }
+}

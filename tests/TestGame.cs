@@ -1,0 +1,92 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Xunit;
+
+// The game keeps its state in statics and on one engine stand-in, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace LowPoly.Tests;
+
+using Assert = Xunit.Assert;
+
+/// <summary>
+/// Starts the game the way start/ does (GameHost.Start), each time in a fresh process-like state, and drives it.
+/// </summary>
+public static class TestGame
+{
+    static CdnServer _cdn;
+
+    public static string Root { get { return GameHost.FindRoot(); } }
+
+    /// <summary>A new empty data folder.</summary>
+    public static string NewDataFolder()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "lowpoly-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    /// <summary>
+    /// Starts the game in dataFolder (new if null), with the CDN replacement unless offline, and runs frames until
+    /// the loading panel is gone.
+    /// </summary>
+    public static string Start(string dataFolder = null, bool offline = false, Action configure = null)
+    {
+        if (_cdn == null)
+        {
+            _cdn = CdnServer.Start(Path.Combine(Root, "start", "cdn"));
+        }
+        UnityHost.Reset();
+        ResetStatics(typeof(LowPolyGameInit).Assembly, null);
+        ResetStatics(typeof(UnityHost).Assembly, "UnityEngine");
+        dataFolder = dataFolder ?? NewDataFolder();
+        GameHost.Start(dataFolder, offline ? null : _cdn.Url, configure);
+        Assert.True(UnityHost.RunUntil(() => GameObject.Find("GameUIRoot/UIMenuPanel") != null
+            && GameObject.Find("GameUIRoot/UILoadingPanel") == null, 10f), "the menu did not show");
+        return dataFolder;
+    }
+
+    /// <summary>Runs frames until cond holds, failing the test after timeout seconds.</summary>
+    public static void RunUntil(Func<bool> cond, string what, float timeout = 10f)
+    {
+        Assert.True(UnityHost.RunUntil(cond, timeout), "timed out waiting for " + what);
+    }
+
+    public static GameObject Find(string path)
+    {
+        return GameObject.Find(path);
+    }
+
+    public static void Click(GameObject go)
+    {
+        go.SendMessage("OnClick");
+        UnityHost.Frame();
+    }
+
+    /// <summary>Singletons and caches live in statics: put them back as a new process has them.</summary>
+    static void ResetStatics(Assembly assembly, string skipNamespace)
+    {
+        foreach (Type type in assembly.GetTypes())
+        {
+            if (type.IsGenericTypeDefinition || type.GetCustomAttribute<CompilerGeneratedAttribute>() != null
+                || (skipNamespace != null && type.Namespace != null && type.Namespace.StartsWith(skipNamespace)))
+            {
+                continue;
+            }
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!field.IsLiteral && !field.IsInitOnly)
+                {
+                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                }
+            }
+            if (type.TypeInitializer != null)
+            {
+                type.TypeInitializer.Invoke(null, null);
+            }
+        }
+    }
+}
