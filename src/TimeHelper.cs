@@ -39,9 +39,13 @@ public class TimeHelper
         return (long)(a - b).TotalMilliseconds;
     }
 
+    /// <summary>
+    /// Whole seconds to the next local midnight, rounded up, so that now plus this is not a second
+    /// short of midnight.
+    /// </summary>
     public static long GetTodayLeftSecond()
     {
-        return (long)(DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds;
+        return (long)Math.Ceiling((DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds);
     }
 
     /// <summary>

@@ -218,6 +218,8 @@ public class UIMenuPanel : MonoBehaviour
         _galleryListWrapper.SetActive(false);
         _myWorkListWrapper.SetActive(true);
 
+        _infoBtn.SetActive(true);
+
         // The my-work list is rebuilt on every open so newly finished pictures appear. The gallery
         // list is not rebuilt on tab switch.
         RefershMyWorkScView();

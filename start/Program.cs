@@ -91,7 +91,7 @@ public static class Program
             switches.DELETELOCALDATA = deleteData;
         });
 
-        // Input typed while the game runs: "click PATH", "drag PATH dx dy", "key Escape", "quit".
+        // Input typed while the game runs: "click PATH", "drag PATH dx dy [SURFACE]", "key Escape", "quit".
         ConcurrentQueue<string> commands = new ConcurrentQueue<string>();
         new Thread(() => { string line; while ((line = Console.ReadLine()) != null) commands.Enqueue(line); }) { IsBackground = true }.Start();
 
@@ -128,7 +128,9 @@ public static class Program
                 target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
                 target.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
                 target.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+                UICamera.hoveredObject = words.Length > 4 ? GameObject.Find(words[4]) : null; // what lies under the finger
                 target.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
+                UICamera.hoveredObject = null;
                 target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
                 break;
             case "key" when words.Length > 1:

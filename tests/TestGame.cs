@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
@@ -44,8 +45,8 @@ public static class TestGame
         ResetStatics(typeof(UnityHost).Assembly, "UnityEngine");
         dataFolder = dataFolder ?? NewDataFolder();
         GameHost.Start(dataFolder, offline ? null : _cdn.Url, configure);
-        Assert.True(UnityHost.RunUntil(() => GameObject.Find("GameUIRoot/UIMenuPanel") != null
-            && GameObject.Find("GameUIRoot/UILoadingPanel") == null, 10f), "the menu did not show");
+        Assert.True(UnityHost.RunUntil(() => GameObject.Find("GameUIRoot/UIMenuPanel(Clone)") != null
+            && GameObject.Find("GameUIRoot/UILoadingPanel(Clone)") == null, 10f), "the menu did not show");
         return dataFolder;
     }
 
@@ -72,7 +73,7 @@ public static class TestGame
         foreach (Type type in assembly.GetTypes())
         {
             if (type.IsGenericTypeDefinition || type.GetCustomAttribute<CompilerGeneratedAttribute>() != null
-                || (skipNamespace != null && type.Namespace != null && type.Namespace.StartsWith(skipNamespace)))
+                || (skipNamespace != null && type.Namespace == skipNamespace))
             {
                 continue;
             }
@@ -85,7 +86,12 @@ public static class TestGame
             }
             if (type.TypeInitializer != null)
             {
-                type.TypeInitializer.Invoke(null, null);
+                // Reflection's Invoke does not run a type initializer again; a call from emitted code does.
+                DynamicMethod rerun = new DynamicMethod("cctor", null, Type.EmptyTypes, type, true);
+                ILGenerator il = rerun.GetILGenerator();
+                il.Emit(OpCodes.Call, type.TypeInitializer);
+                il.Emit(OpCodes.Ret);
+                rerun.Invoke(null, null);
             }
         }
     }

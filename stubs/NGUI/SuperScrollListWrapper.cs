@@ -43,6 +43,7 @@ public class SuperScrollListWrapper : MonoBehaviour
         {
             int i = _items.Count;
             GameObject go = NGUITools.AddChild(gameObject, _prefab);
+            go.name = _prefab.name + "_" + i; // by index, so that the host part can tap one by path
             go.transform.localPosition = new Vector3((i % 2 - 0.5f) * w, -(i / 2) * h);
             _items.Add(go);
         }
