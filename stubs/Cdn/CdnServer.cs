@@ -42,16 +42,19 @@ public sealed class CdnServer : IDisposable
             }
             catch (Exception)
             {
-                return; // stopped
+                continue; // stopped, or a client went away before its request was read
             }
-            try
+            Task.Run(() =>
             {
-                Serve(ctx);
-            }
-            catch (Exception)
-            {
-                // the client went away
-            }
+                try
+                {
+                    Serve(ctx);
+                }
+                catch (Exception)
+                {
+                    // the client went away
+                }
+            });
         }
     }
 

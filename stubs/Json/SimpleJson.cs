@@ -58,11 +58,6 @@ namespace LitJson
         {
             return node == null ? null : node.Value;
         }
-
-        public override string ToString()
-        {
-            return _exists ? _e.GetRawText() : string.Empty;
-        }
     }
 
     public static class JSON

@@ -99,7 +99,7 @@ public class UIPanel : UIRect
 
 public class UIScrollView : MonoBehaviour
 {
-    public enum Movement { Horizontal, Vertical, Unrestricted }
+    public enum Movement { Horizontal, Vertical }
 
     public delegate void OnDragNotification();
 
@@ -291,13 +291,13 @@ public abstract class UIWrapContent : MonoBehaviour
         WrapContent();
     }
 
-    // Finds the panel and scroll view above; false unless the scroll view moves along one axis.
+    // Finds the panel and scroll view above; false when there is none.
     protected bool CacheScrollView()
     {
         mTrans = transform;
         mPanel = NGUITools.FindInParents<UIPanel>(gameObject);
         mScroll = mPanel != null ? mPanel.GetComponent<UIScrollView>() : null;
-        if (mScroll == null || mScroll.movement == UIScrollView.Movement.Unrestricted)
+        if (mScroll == null)
         {
             return false;
         }

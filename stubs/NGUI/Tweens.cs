@@ -4,7 +4,7 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Style { Once, Loop, PingPong }
+    public enum Style { Once, Loop }
 
     public Style style = Style.Once;
     public float delay;
@@ -12,8 +12,7 @@ public abstract class UITweener : MonoBehaviour
     private bool _started;
     private float _delayLeft, _factor, _direction = 1f;
 
-    // Advances by Time.deltaTime after the delay; Once stops (disables itself) at the end, Loop starts over,
-    // PingPong turns back.
+    // Advances by Time.deltaTime after the delay; Once stops (disables itself) at the end, Loop starts over.
     private void Update()
     {
         float delta = Time.deltaTime;
@@ -32,11 +31,6 @@ public abstract class UITweener : MonoBehaviour
         if (style == Style.Loop && _factor > 1f)
         {
             _factor -= (float)Math.Floor(_factor);
-        }
-        else if (style == Style.PingPong && (_factor > 1f || _factor < 0f))
-        {
-            _factor = _factor > 1f ? 2f - _factor : -_factor;
-            _direction = -_direction;
         }
         if (style == Style.Once && (duration <= 0f || _factor > 1f || _factor < 0f))
         {
@@ -104,14 +98,13 @@ public class TweenPosition : UITweener
     }
 }
 
-// Euler angles, so from 0 to 360 turns a full circle.
+// Euler angles from zero, so 360 turns a full circle.
 public class TweenRotation : UITweener
 {
-    public Vector3 from;
     public Vector3 to;
 
     protected override void OnUpdate(float factor, bool isFinished)
     {
-        transform.localRotation = Quaternion.Euler(from + (to - from) * factor);
+        transform.localRotation = Quaternion.Euler(to * factor);
     }
 }

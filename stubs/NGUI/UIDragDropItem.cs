@@ -4,9 +4,9 @@ using UnityEngine;
 
 public class UIDragDropItem : MonoBehaviour
 {
-    // Horizontal / Vertical: the drag only starts when the first move goes mostly along that axis (otherwise the
-    // touch is left to a scroll view). PressAndHold is treated like None here.
-    public enum Restriction { None, Horizontal, Vertical, PressAndHold }
+    // Vertical: the drag only starts when the first move goes mostly along that axis (otherwise the touch is left to
+    // a scroll view).
+    public enum Restriction { None, Vertical }
 
     public Restriction restriction = Restriction.None;
 
@@ -44,7 +44,7 @@ public class UIDragDropItem : MonoBehaviour
         {
             return;
         }
-        _pending = restriction == Restriction.Horizontal || restriction == Restriction.Vertical;
+        _pending = restriction == Restriction.Vertical;
         if (!_pending)
         {
             StartDragging();
@@ -60,8 +60,7 @@ public class UIDragDropItem : MonoBehaviour
         if (_pending)
         {
             _pending = false;
-            bool horizontal = Mathf.Abs(delta.x) > Mathf.Abs(delta.y), vertical = Mathf.Abs(delta.y) > Mathf.Abs(delta.x);
-            if (restriction == Restriction.Horizontal ? vertical : horizontal)
+            if (Mathf.Abs(delta.x) > Mathf.Abs(delta.y))
             {
                 return;
             }
@@ -91,7 +90,7 @@ public class UIDragDropItem : MonoBehaviour
     }
 
     // Lifts the item out of its parent onto the top of its hierarchy (NGUI's drag root), where it moves freely; the
-    // grid it left closes up. Its collider and drag scroll view are off while it is held.
+    // grid it left closes up. Its drag scroll view is off while it is held.
     protected virtual void OnDragDropStart()
     {
         _parent = mTrans.parent;
@@ -145,11 +144,6 @@ public class UIDragDropItem : MonoBehaviour
 
     private void SetHeld(bool held)
     {
-        BoxCollider box = GetComponent<BoxCollider>();
-        if (box != null)
-        {
-            box.enabled = !held;
-        }
         UIDragScrollView drag = GetComponent<UIDragScrollView>();
         if (drag != null)
         {

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public abstract class UIRect : MonoBehaviour
 {
-    public enum AnchorUpdate { OnEnable, OnUpdate, OnStart }
+    public enum AnchorUpdate { OnUpdate, OnStart }
 
     // One edge: relative (0..1) across the target's rectangle, plus absolute units.
     public class AnchorPoint

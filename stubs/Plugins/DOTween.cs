@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum Ease { Linear, OutQuad, OutBack }
+    public enum Ease { OutQuad, OutBack }
 
     public delegate void TweenCallback();
 
@@ -67,7 +67,6 @@ namespace DG.Tweening
             const float s = 1.70158f;
             switch (_ease)
             {
-                case Ease.Linear: return t;
                 case Ease.OutBack: t -= 1f; return t * t * ((s + 1f) * t + s) + 1f;
                 default: return -t * (t - 2f);
             }

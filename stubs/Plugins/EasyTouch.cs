@@ -27,13 +27,11 @@ namespace HedgehogTeam.EasyTouch
         public static event TouchUp2FingersHandler On_TouchUp2Fingers;
         public static event SimpleTapHandler On_SimpleTap;
 
-        private static bool _pinch = true, _twist = true;
+        private static bool _pinch = true;
 
         public static void SetEnablePinch(bool enable) { _pinch = enable; }
 
-        public static void SetEnableTwist(bool enable) { _twist = enable; }
-
-        public static bool GetEnableTwist() { return _twist; }
+        public static void SetEnableTwist(bool enable) { }
 
         // What EasyTouch's recogniser would report for a touch; pinch events are not reported while pinch is off.
         public static void Raise(EvtType type, Gesture gesture)

@@ -1,5 +1,5 @@
-// Stand-in for the Google Mobile Ads Unity plug-in (GoogleMobileAds.Api): no real ads; a load succeeds at once
-// (fails while MobileAds.NoFill is set), a shown interstitial or rewarded video closes on a later frame.
+// Stand-in for the Google Mobile Ads Unity plug-in (GoogleMobileAds.Api): no real ads; a load succeeds at once,
+// a shown interstitial or rewarded video closes on a later frame.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -8,8 +8,6 @@ namespace GoogleMobileAds.Api
 {
     public static class MobileAds
     {
-        public static bool NoFill; // test hook: every interstitial / video load fails
-
         static AdRunner _runner;
 
         public static void Initialize(string appId)
@@ -57,7 +55,7 @@ namespace GoogleMobileAds.Api
 
     public class AdFailedToLoadEventArgs : EventArgs
     {
-        public string Message { get; set; }
+        public string Message { get; }
     }
 
     public class BannerView
@@ -94,15 +92,13 @@ namespace GoogleMobileAds.Api
     public abstract class FullScreenAd
     {
         public event EventHandler<EventArgs> OnAdClosed;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad { add { } remove { } } // a load never fails here
 
         bool _loaded;
 
         protected void Load()
         {
-            _loaded = !MobileAds.NoFill;
-            if (!_loaded && OnAdFailedToLoad != null)
-                OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+            _loaded = true;
         }
 
         public bool IsLoaded() { return _loaded; }

@@ -4,10 +4,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum ProductType { NonConsumable, Subscription }
+    public enum PurchaseProcessingResult { Complete }
+    public enum PurchaseFailureReason { PaymentDeclined }
+    public enum InitializationFailureReason { }
 
     public interface IStoreListener
     {
@@ -24,9 +24,8 @@ namespace UnityEngine.Purchasing
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+        public ProductDefinition(string id) { this.id = id; }
         public string id { get; }
-        public ProductType type { get; }
     }
 
     public class Product
@@ -54,7 +53,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products[id] = new Product(new ProductDefinition(id, type));
+            products[id] = new Product(new ProductDefinition(id));
             return this;
         }
     }
@@ -80,10 +79,8 @@ namespace UnityEngine.Purchasing
 
             public void InitiatePurchase(string productId)
             {
-                Product product;
-                if (!products.TryGetValue(productId, out product))
-                    listener.OnPurchaseFailed(new Product(new ProductDefinition(productId, ProductType.Consumable)), PurchaseFailureReason.ProductUnavailable);
-                else if (approved.Remove(productId))
+                Product product = products[productId];
+                if (approved.Remove(productId))
                     listener.ProcessPurchase(new PurchaseEventArgs(product));
                 else
                     listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);

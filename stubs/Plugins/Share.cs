@@ -54,14 +54,12 @@ public class CaptureAndSaveSDK
 {
     public static CaptureAndSaveSDK Instance { get; } = new CaptureAndSaveSDK();
 
-    public string LastPath; // test hook: the file the last save wrote
-
     public void SaveToGallery(Texture2D texture)
     {
         string folder = Path.Combine(Application.persistentDataPath, "Gallery");
         Directory.CreateDirectory(folder);
-        LastPath = Path.Combine(folder, "Picture_" + DateTime.Now.ToString("yyyyMMdd_HHmmss_fff") + ".png");
-        File.WriteAllBytes(LastPath, texture.EncodeToPNG());
-        Debug.Log("CaptureAndSave: saved " + LastPath);
+        string path = Path.Combine(folder, "Picture_" + DateTime.Now.ToString("yyyyMMdd_HHmmss_fff") + ".png");
+        File.WriteAllBytes(path, texture.EncodeToPNG());
+        Debug.Log("CaptureAndSave: saved " + path);
     }
 }

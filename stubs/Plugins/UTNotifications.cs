@@ -10,7 +10,7 @@ namespace UTNotifications
         public int Id;
         public DateTime FireTime;
         public int IntervalSeconds;
-        public string Title, Text;
+        public string Title;
     }
 
     public class Manager
@@ -18,7 +18,6 @@ namespace UTNotifications
         public static Manager Instance { get; } = new Manager();
 
         public readonly List<ScheduledNotification> ScheduledNotifications = new List<ScheduledNotification>();
-        public bool NotificationsEnabled;
 
         public bool Initialize(bool willHandleReceivedNotifications, int startId = 0, bool incrementalId = false)
         {
@@ -28,7 +27,6 @@ namespace UTNotifications
 
         public void SetNotificationsEnabled(bool enabled)
         {
-            NotificationsEnabled = enabled;
         }
 
         public void CancelNotification(int id)
@@ -41,7 +39,7 @@ namespace UTNotifications
         {
             ScheduledNotification n = new ScheduledNotification
             {
-                Id = id, FireTime = DateTime.Now.AddSeconds(firstTriggerInSeconds), IntervalSeconds = intervalSeconds, Title = title, Text = text
+                Id = id, FireTime = DateTime.Now.AddSeconds(firstTriggerInSeconds), IntervalSeconds = intervalSeconds, Title = title
             };
             ScheduledNotifications.Add(n);
             Debug.Log("Notification " + id + " scheduled for " + n.FireTime.ToString("yyyy-MM-dd HH:mm:ss") + ", every " + intervalSeconds + " s: " + title + " / " + text);

@@ -35,33 +35,18 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-        public bool loop;
-
         private AudioClip _playing;
-        private bool _playingLoop;
         private readonly Stopwatch _watch = new Stopwatch();
 
-        // A looping clip plays until stopped; any other clip until its length has passed.
+        // A clip plays until its length has passed.
         public bool isPlaying
         {
-            get { return _playing != null && (_playingLoop || _watch.Elapsed.TotalSeconds < _playing.length); }
-        }
-
-        public void Play()
-        {
-            Begin(clip, loop);
+            get { return _playing != null && _watch.Elapsed.TotalSeconds < _playing.length; }
         }
 
         public void PlayOneShot(AudioClip oneShot)
         {
-            Begin(oneShot, false);
-        }
-
-        private void Begin(AudioClip c, bool looping)
-        {
-            _playing = c;
-            _playingLoop = looping;
+            _playing = oneShot;
             _watch.Restart();
         }
 

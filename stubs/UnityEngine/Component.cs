@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Component / Behaviour / MonoBehaviour (Unity engine): components, enabled, coroutines.
-using System;
 using System.Collections;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -14,20 +14,9 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
+        public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-
-        public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            gameObject.SendMessage(methodName, value, options);
-        }
     }
 
     public class Behaviour : Component
@@ -68,25 +57,6 @@ namespace UnityEngine
             UnityHost.coroutines.Add(c);
             UnityHost.Step(c);
             return c;
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.done = true;
-            }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in UnityHost.coroutines)
-            {
-                if (c.owner == (object)this && c.stack.ToArray()[^1] == routine)
-                {
-                    c.done = true;
-                }
-            }
         }
 
         public void StopAllCoroutines()

@@ -15,10 +15,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -26,14 +22,6 @@ namespace UnityEngine
             _transform = new Transform { gameObject = this };
             components.Add(_transform);
             UnityHost.objects.Add(this);
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
         }
 
         public Transform transform { get { return _transform; } }
@@ -83,13 +71,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
 
-        public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
-
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-
-        public Component[] GetComponents(Type type) { return components.Where(type.IsInstanceOfType).ToArray(); }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -108,19 +90,6 @@ namespace UnityEngine
                     Collect(child.gameObject, includeInactive, list);
                 }
             }
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null && t.gameObject.activeInHierarchy)
-                {
-                    return c;
-                }
-            }
-            return default(T);
         }
 
         // Calls the named method on every MonoBehaviour of this object (any visibility, base classes too).

@@ -34,8 +34,6 @@ namespace UnityEngine
 
         public override int GetHashCode() { return base.GetHashCode(); }
 
-        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
-
         // Takes effect at the end of the current frame (UnityHost.Frame), as in Unity.
         public static void Destroy(Object obj)
         {
@@ -52,8 +50,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original, null); }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-
-        public static Object Instantiate(Object original) { return Instantiate(original, null); }
 
         // Copies the whole hierarchy; references into the copied hierarchy point at the copies.
         public static Object Instantiate(Object original, Transform parent)

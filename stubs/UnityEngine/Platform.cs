@@ -5,16 +5,13 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32 }
+    public enum KeyCode { Escape = 27 }
 
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
     public enum SystemLanguage
     {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
-        Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
-        Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
-        Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+        English, French, German, Japanese, Korean, Portuguese, Russian, Spanish
     }
 
     public static class Time
@@ -25,8 +22,6 @@ namespace UnityEngine
         // Real seconds since the previous frame, at most 0.1.
         public static float deltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float realtimeSinceStartup { get { return (float)_clock.Elapsed.TotalSeconds; } }
-        public static int frameCount { get { return UnityHost.FrameCount; } }
 
         internal static void Advance()
         {

@@ -66,8 +66,6 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) { Set(key, "s", value); }
 
-        public static bool HasKey(string key) { return Data.ContainsKey(key); }
-
         public static void DeleteKey(string key)
         {
             Data.Remove(key);

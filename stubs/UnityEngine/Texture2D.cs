@@ -1,12 +1,10 @@
-// Stand-in for UnityEngine.Texture / Texture2D / TextureFormat (Unity engine): RGBA pixels, PNG decode and encode.
+// Stand-in for UnityEngine.Texture / Texture2D (Unity engine): RGBA pixels, PNG decode and encode.
 using System.IO;
 using StbImageSharp;
 using StbImageWriteSharp;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-
     public class Texture : Object
     {
         public virtual int width { get; protected set; }
@@ -21,10 +19,6 @@ namespace UnityEngine
         public Texture2D(int width, int height)
         {
             Init(width, height);
-        }
-
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height)
-        {
         }
 
         private void Init(int w, int h)

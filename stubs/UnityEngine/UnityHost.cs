@@ -52,7 +52,6 @@ namespace UnityEngine
             }
             Tick("Update");
             RunCoroutines(false);
-            Tick("LateUpdate");
             RunCoroutines(true);
             while (pendingDestroy.Count > 0)
             {

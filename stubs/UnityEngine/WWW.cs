@@ -87,8 +87,6 @@ namespace UnityEngine
 
         public byte[] bytes { get { return _bytes; } }
 
-        public string text { get { return System.Text.Encoding.UTF8.GetString(_bytes); } }
-
         public AssetBundle assetBundle
         {
             get
