@@ -31,7 +31,7 @@ namespace HedgehogTeam.EasyTouch
 
         public static void SetEnablePinch(bool enable) { _pinch = enable; }
 
-        public static void SetEnableTwist(bool enable) { }
+        public static void SetEnableTwist(bool enable) { } // no twist gesture is raised here, so there is nothing to switch
 
         // What EasyTouch's recogniser would report for a touch; pinch events are not reported while pinch is off.
         public static void Raise(EvtType type, Gesture gesture)

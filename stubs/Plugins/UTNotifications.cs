@@ -25,8 +25,11 @@ namespace UTNotifications
             return true;
         }
 
+        private bool _enabled = true;
+
         public void SetNotificationsEnabled(bool enabled)
         {
+            _enabled = enabled;
         }
 
         public void CancelNotification(int id)
@@ -37,6 +40,10 @@ namespace UTNotifications
         public void ScheduleNotificationRepeating(int firstTriggerInSeconds, int intervalSeconds, string title, string text, int id,
             IDictionary<string, string> userData = null, string notificationProfile = null)
         {
+            if (!_enabled)
+            {
+                return;
+            }
             ScheduledNotification n = new ScheduledNotification
             {
                 Id = id, FireTime = DateTime.Now.AddSeconds(firstTriggerInSeconds), IntervalSeconds = intervalSeconds, Title = title
