@@ -133,8 +133,8 @@ public static class Program
                 UICamera.hoveredObject = null;
                 target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
                 break;
-            case "key" when words.Length > 1:
-                UnityHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+            case "key" when words.Length > 1 && Enum.TryParse(words[1], out KeyCode key):
+                UnityHost.PressKey(key);
                 break;
             case "quit":
                 Application.Quit();
