@@ -46,7 +46,7 @@ public static class TestGame
         dataFolder = dataFolder ?? NewDataFolder();
         GameHost.Start(dataFolder, offline ? null : _cdn.Url, configure);
         Assert.True(UnityHost.RunUntil(() => GameObject.Find("GameUIRoot/UIMenuPanel(Clone)") != null
-            && GameObject.Find("GameUIRoot/UILoadingPanel(Clone)") == null, 20f), "the menu did not show");
+            && GameObject.Find("GameUIRoot/UILoadingPanel(Clone)") == null, 20f), "the menu did not show:\n" + string.Join("\n", UnityHost.Log));
         return dataFolder;
     }
 

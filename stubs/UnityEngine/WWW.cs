@@ -15,6 +15,7 @@ namespace UnityEngine
         private byte[] _bytes = new byte[0];
         private string _error;
         private volatile bool _done;
+        private readonly int _frame = UnityHost.FrameCount;
         private AssetBundle _assetBundle;
 
         public WWW(string url)
@@ -79,9 +80,11 @@ namespace UnityEngine
             _done = true;
         }
 
-        public bool isDone { get { return _done; } }
+        // As in Unity, a request is done at the earliest on the frame after it was made, never within the call
+        // that made it.
+        public bool isDone { get { return _done && UnityHost.FrameCount > _frame; } }
 
-        public override bool keepWaiting { get { return !_done; } }
+        public override bool keepWaiting { get { return !isDone; } }
 
         public string error { get { return _error; } }
 
