@@ -44,7 +44,7 @@ public sealed class CdnServer : IDisposable
             {
                 continue; // stopped, or a client went away before its request was read
             }
-            Task.Run(() =>
+            _ = Task.Run(() =>
             {
                 try
                 {
