@@ -22,18 +22,8 @@ public class FinishTests
 
     static string[] GalleryTIDs()
     {
-        FieldInfo tid = typeof(UIMenuItem).GetField("_TID", BindingFlags.NonPublic | BindingFlags.Instance);
         // Read also while the menu is hidden.
-        return TestGame.Find("GameUIRoot").transform.Find(Gallery.Substring(Root.Length)).GetComponentsInChildren<UIMenuItem>(true).Select(i => (string)tid.GetValue(i)).ToArray();
-    }
-
-    /// <summary>Taps the gallery item showing TID once its picture is there.</summary>
-    static void Tap(string TID)
-    {
-        GameObject item = null;
-        TestGame.RunUntil(() => (item = TestGame.Find(Gallery).GetComponentsInChildren<UIMenuItem>()[Array.IndexOf(GalleryTIDs(), TID)].gameObject)
-            .transform.Find("Texture").GetComponent<UITexture>().mainTexture != null, "gallery item " + TID);
-        TestGame.Click(item);
+        return TestGame.Find("GameUIRoot").transform.Find(Gallery.Substring(Root.Length)).GetComponentsInChildren<UIMenuItem>(true).Select(TestGame.TIDOf).ToArray();
     }
 
     static bool Active(string path)
@@ -44,7 +34,7 @@ public class FinishTests
     /// <summary>Opens picture 101 and drags each piece from the tray to 30 units off its spot (within reach).</summary>
     static void Complete101()
     {
-        Tap("101");
+        TestGame.Tap("101");
         TestGame.RunUntil(() => TestGame.Find("GameUIRoot").GetComponentsInChildren<UIPieceItem>().Length == 2, "the pieces");
         foreach (UIPieceItem piece in TestGame.Find("GameUIRoot").GetComponentsInChildren<UIPieceItem>())
         {
@@ -101,7 +91,7 @@ public class FinishTests
     {
         TestGame.Start(null, true, () => { LowPolyPlayer.Instance.SetPictureFinish("101", true); LowPolyPlayer.Instance.SetSVip(1); });
         UnityHost.Log.Clear();
-        Tap("101");
+        TestGame.Tap("101");
         Assert.True(Active(Panel));
         Assert.DoesNotContain(UnityHost.Log, l => l.Contains("Interstitial"));
         Assert.Equal(LowPolyStageManager.STAGE.MENU, LowPolyStageManager.Instance.stage);
@@ -171,7 +161,7 @@ public class FinishTests
         Assert.True(Active(Gallery));
 
         // Tapped in the gallery, the finished picture opens the panel again; back no longer asks.
-        Tap("101");
+        TestGame.Tap("101");
         TestGame.RunUntil(() => Active(Panel), "the finish panel");
         TestGame.Click(TestGame.Find(Panel + "/BackBtn"));
         Assert.False(Active(Rate));
@@ -199,7 +189,7 @@ public class FinishTests
     public void EscapeOnTheMenuAsksToQuitButIsIgnoredDuringPlay()
     {
         TestGame.Start(null, true);
-        Tap("101");
+        TestGame.Tap("101");
         UnityHost.PressKey(KeyCode.Escape);
         UnityHost.Run(0.3f);
         Assert.False(Active(Root + "UIConfirmPanel(Clone)"));

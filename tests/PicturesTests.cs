@@ -17,7 +17,6 @@ public class PicturesTests
     const string Gallery = Menu + "/GalleryScView/ListWrapper";
     const string MyWorks = Menu + "/MyArtWorkScView/ListWrapper";
     const string Defaults = "101,102,103,104,105,106";
-    static readonly FieldInfo Tid = typeof(UIMenuItem).GetField("_TID", BindingFlags.NonPublic | BindingFlags.Instance);
 
     static Transform[] Items(string list)
     {
@@ -33,12 +32,12 @@ public class PicturesTests
     /// <summary>The TIDs a list shows in order, the ad tile as "ad".</summary>
     static string Shown(string list)
     {
-        return string.Join(",", Items(list).Select(i => Active(i, "AdSprite") ? "ad" : (string)Tid.GetValue(i.GetComponent<UIMenuItem>())));
+        return string.Join(",", Items(list).Select(i => Active(i, "AdSprite") ? "ad" : TestGame.TIDOf(i.GetComponent<UIMenuItem>())));
     }
 
     static Transform Item(string list, string TID)
     {
-        return Items(list).First(i => (string)Tid.GetValue(i.GetComponent<UIMenuItem>()) == TID && !Active(i, "AdSprite"));
+        return Items(list).First(i => TestGame.TIDOf(i.GetComponent<UIMenuItem>()) == TID && !Active(i, "AdSprite"));
     }
 
     static Texture Cover(Transform item)
@@ -49,7 +48,7 @@ public class PicturesTests
     /// <summary>The spinner is gone and the pack's cover shows.</summary>
     static bool Loaded(Transform item)
     {
-        return !Active(item, "Loading") && Cover(item) != null && Cover(item).name == Tid.GetValue(item.GetComponent<UIMenuItem>()) + "_C";
+        return !Active(item, "Loading") && Cover(item) != null && Cover(item).name == TestGame.TIDOf(item.GetComponent<UIMenuItem>()) + "_C";
     }
 
     static void WaitCovers(string list)
@@ -144,13 +143,13 @@ public class PicturesTests
         Assert.Equal(order, PlayerPrefs.GetInt("DAILYNEW_ORDER"));
         Assert.Equal(today, PlayerPrefs.GetInt("LAST_LOGIN_DATE"));
         Assert.Equal(shown + ",ad", Shown(Gallery));
-        Assert.Equal(isNew == null ? new string[0] : new[] { isNew }, Items(Gallery).Where(i => Active(i, "New")).Select(i => (string)Tid.GetValue(i.GetComponent<UIMenuItem>())));
+        Assert.Equal(isNew == null ? new string[0] : new[] { isNew }, Items(Gallery).Where(i => Active(i, "New")).Select(i => TestGame.TIDOf(i.GetComponent<UIMenuItem>())));
         Transform tomorrow = Items(Gallery).FirstOrDefault(i => Active(i, "CountDown"));
         Assert.Equal(debug, tomorrow != null);
         if (debug)
         {
             UnityHost.Frame();
-            Assert.Equal("202", Tid.GetValue(tomorrow.GetComponent<UIMenuItem>()));
+            Assert.Equal("202", TestGame.TIDOf(tomorrow.GetComponent<UIMenuItem>()));
             Assert.Matches(new Regex(@"^\d\d:\d\d:\d\d$"), tomorrow.Find("CountDown").GetComponent<UILabel>().text);
         }
     }

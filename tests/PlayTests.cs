@@ -13,7 +13,6 @@ using Assert = Xunit.Assert;
 /// <summary>Play: opening pictures, dragging pieces, pan and zoom, hints, settings, tutorial and resume.</summary>
 public class PlayTests
 {
-    static readonly FieldInfo ItemTID = typeof(UIMenuItem).GetField("_TID", BindingFlags.NonPublic | BindingFlags.Instance);
     static LowPolyUICanvas Canvas { get { return LowPolyManager.Instance.lowPolyCanvas; } }
     static UIImageFullManager Image { get { return Canvas.imageFullManager; } }
     static GameObject Root { get { return TestGame.Find("GameUIRoot"); } }
@@ -41,25 +40,11 @@ public class PlayTests
         return Image.itemParent.TransformPoint(data.midPointList.First(p => p.index == index).targetPos);
     }
 
-    /// <summary>Taps the menu item showing TID (in My Works if asked) once its thumbnail is there.</summary>
-    static void Tap(string TID, bool myWorks = false)
-    {
-        if (myWorks)
-        {
-            TestGame.Click(Menu("TopPanel/MyArtWorkBtn"));
-        }
-        Transform list = Menu(myWorks ? "MyArtWorkScView/ListWrapper" : "GalleryScView/ListWrapper").transform;
-        UIMenuItem item = null;
-        TestGame.RunUntil(() => (item = list.GetComponentsInChildren<UIMenuItem>().FirstOrDefault(i => (string)ItemTID.GetValue(i) == TID)) != null
-            && !item.transform.Find("Loading").gameObject.activeSelf, "menu item " + TID);
-        TestGame.Click(item.gameObject);
-    }
-
     /// <summary>Starts the game (seed runs first), opens TID and closes the tutorial if it shows.</summary>
     static string Play(string TID, string data = null, Action seed = null)
     {
         data = TestGame.Start(data, false, seed);
-        Tap(TID);
+        TestGame.Tap(TID);
         TestGame.RunUntil(() => InGame, "the game stage");
         UnityHost.Run(0.1f);
         if (Ui<UINovicePanel>() != null)
@@ -115,7 +100,7 @@ public class PlayTests
             }
             PlayerPrefs.SetInt("PICTURE_FINISH_" + TID, seed == "finished" ? 1 : 0);
         });
-        Tap(TID, seed == "tomorrow");
+        TestGame.Tap(TID, seed == "tomorrow");
         UnityHost.Run(0.3f);
         Assert.Equal(expected == "game", InGame && PlayerPrefs.GetString("MY_PICTURE_LIST") == TID);
         Assert.Equal(expected == "subscription", Ui<UISubscriptionPanel>() != null);
@@ -127,7 +112,7 @@ public class PlayTests
     public void AVideoPictureAsksFirstAndIsUnlockedForGoodAfterTheVideo()
     {
         string data = TestGame.Start();
-        Tap("105");
+        TestGame.Tap("105");
         Assert.False(InGame);
         TestGame.Click(Ui<UIConfirmPanel>().transform.Find("ButtonConfirm").gameObject);
         TestGame.RunUntil(() => InGame, "the game after the video");
@@ -136,7 +121,7 @@ public class PlayTests
         Assert.Null(Ui<UIConfirmPanel>());
 
         TestGame.Start(data);
-        Tap("105");
+        TestGame.Tap("105");
         Assert.True(InGame && Ui<UIConfirmPanel>() == null);
     }
 
@@ -290,7 +275,7 @@ public class PlayTests
     public void TheTutorialShowsOnceAndBackSavesALevelThatReopeningRestores()
     {
         string data = TestGame.Start();
-        Tap("102");
+        TestGame.Tap("102");
         TestGame.RunUntil(() => Ui<UINovicePanel>() != null, "the tutorial");
         Assert.Equal(1, Int("IS_SHOW_NOVICE"));
         TestGame.Click(Ui<UINovicePanel>().transform.Find("ClosedBtn").gameObject);

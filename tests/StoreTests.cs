@@ -17,17 +17,6 @@ public class StoreTests
     const string Gallery = "GameUIRoot/UIMenuPanel(Clone)/GalleryScView/ListWrapper";
     static readonly long Valid = LowPolyConfig.SUBSCRIPTION_VALID_MILLISCEOND;
 
-    /// <summary>Taps the gallery item showing TID once its picture is there.</summary>
-    static void Tap(string TID)
-    {
-        FieldInfo tid = typeof(UIMenuItem).GetField("_TID", BindingFlags.NonPublic | BindingFlags.Instance);
-        UIMenuItem item = null;
-        TestGame.RunUntil(() => (item = TestGame.Find(Gallery).GetComponentsInChildren<UIMenuItem>()
-            .FirstOrDefault(i => (string)tid.GetValue(i) == TID && i.transform.Find("Texture").GetComponent<UITexture>().mainTexture != null)) != null,
-            "gallery item " + TID);
-        TestGame.Click(item.gameObject);
-    }
-
     static string Text(string path)
     {
         return TestGame.Find(Panel + "/" + path).GetComponent<UILabel>().text;
@@ -37,7 +26,7 @@ public class StoreTests
     public void VipPictureOpensThePanelWhosePurchasesStayUnpaid()
     {
         TestGame.Start();
-        Tap("104");
+        TestGame.Tap("104");
         TestGame.RunUntil(() => TestGame.Find(Panel) != null, "the subscription panel");
         Assert.Equal("Free Trial", Text("bg/BuyBtn/Label_0"));
         Assert.Equal("Unlock All", Text("bg/UnlockBtn/Label_0"));
@@ -71,7 +60,7 @@ public class StoreTests
     public void ApprovedPurchaseUnlocksEveryPictureWithoutAds(string button, string key, string analytics)
     {
         TestGame.Start();
-        Tap("104");
+        TestGame.Tap("104");
         bool subscription = key == "VIP";
         UnityPurchasing.ApprovePurchase(subscription ? LowPolySDKConstant.Instance.SUBSCRIPTION_VIP : LowPolySDKConstant.Instance.LIFETIME_VIP);
         long before = TimeHelper.GetCurrentRealTimestamp();
@@ -91,7 +80,7 @@ public class StoreTests
         }
 
         // Now the VIP picture opens a game, with neither interstitial nor banner, and no hint count.
-        Tap("104");
+        TestGame.Tap("104");
         Assert.Equal(LowPolyStageManager.STAGE.GAME, LowPolyStageManager.Instance.stage);
         UnityHost.Run(1.5f);
         Assert.Equal(0, InterstitialAd.ShownCount);
@@ -119,7 +108,7 @@ public class StoreTests
         });
         Assert.Equal(vipAfter ? vip : 0, PlayerPrefs.GetInt("VIP", 0));
         Assert.Equal(svip, PlayerPrefs.GetInt("SVIP", 0));
-        Tap("104");
+        TestGame.Tap("104");
         Assert.Equal(!vipAfter, TestGame.Find(Panel) != null);
         Assert.Equal(vipAfter ? LowPolyStageManager.STAGE.GAME : LowPolyStageManager.STAGE.MENU, LowPolyStageManager.Instance.stage);
     }
@@ -128,7 +117,7 @@ public class StoreTests
     public void InterstitialBeforeAGameAndAFinishThenTheBanner()
     {
         TestGame.Start(null, false, () => PlayerPrefs.SetInt("PICTURE_FINISH_102", 1));
-        Tap("101");
+        TestGame.Tap("101");
         Assert.Equal(LowPolyStageManager.STAGE.GAME, LowPolyStageManager.Instance.stage);
         TestGame.RunUntil(() => InterstitialAd.ShownCount == 1, "the interstitial");
         Assert.Null(TestGame.Find("GameUIRoot/UINovicePanel(Clone)"));
@@ -142,7 +131,7 @@ public class StoreTests
         Assert.False(BannerView.IsShowing);
 
         // A finished picture: the interstitial first, the finish panel once it closes.
-        Tap("102");
+        TestGame.Tap("102");
         TestGame.RunUntil(() => InterstitialAd.ShownCount == 2, "the second interstitial");
         Assert.Null(TestGame.Find("GameUIRoot/UIFinishPanel(Clone)"));
         TestGame.RunUntil(() => TestGame.Find("GameUIRoot/UIFinishPanel(Clone)") != null, "the finish panel");

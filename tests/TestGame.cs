@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
@@ -59,6 +60,29 @@ public static class TestGame
     public static GameObject Find(string path)
     {
         return GameObject.Find(path);
+    }
+
+    static readonly FieldInfo ItemTID = typeof(UIMenuItem).GetField("_TID", BindingFlags.NonPublic | BindingFlags.Instance);
+
+    /// <summary>The picture a menu item shows.</summary>
+    public static string TIDOf(UIMenuItem item)
+    {
+        return (string)ItemTID.GetValue(item);
+    }
+
+    /// <summary>Taps the menu item showing TID (in My Works if asked) once its picture is there.</summary>
+    public static void Tap(string TID, bool myWorks = false)
+    {
+        const string menu = "GameUIRoot/UIMenuPanel(Clone)/";
+        if (myWorks)
+        {
+            Click(Find(menu + "TopPanel/MyArtWorkBtn"));
+        }
+        Transform list = Find(menu + (myWorks ? "MyArtWorkScView/ListWrapper" : "GalleryScView/ListWrapper")).transform;
+        UIMenuItem item = null;
+        RunUntil(() => (item = list.GetComponentsInChildren<UIMenuItem>().FirstOrDefault(i => TIDOf(i) == TID)) != null
+            && !item.transform.Find("Loading").gameObject.activeSelf, "menu item " + TID);
+        Click(item.gameObject);
     }
 
     public static void Click(GameObject go)
