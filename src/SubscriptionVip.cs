@@ -12,7 +12,7 @@ public class SubscriptionVip : MonoBehaviour, IStoreListener
     private IExtensionProvider _extensions;
 
     /// <summary>
-    /// Null until the store has initialised; SubscriptionVipIOS restores through it.
+    /// Set when the store has initialised (Init); SubscriptionVipIOS restores through it.
     /// </summary>
     public IExtensionProvider extensions
     {
@@ -46,11 +46,6 @@ public class SubscriptionVip : MonoBehaviour, IStoreListener
 
     private void Buy(string productId)
     {
-        if (_controller == null)
-        {
-            Debug.Log("store not initialized, cannot buy " + productId);
-            return;
-        }
         _controller.InitiatePurchase(productId);
     }
 

@@ -9,13 +9,7 @@ public class SubscriptionVipIOS : MonoBehaviour
 {
     public void RestorePurchases()
     {
-        IExtensionProvider extensions = SubscriptionVip.Instance.extensions;
-        if (extensions == null)
-        {
-            Debug.Log("store not initialized, cannot restore");
-            return;
-        }
-        extensions.GetExtension<IAppleExtensions>().RestoreTransactions(OnRestored);
+        SubscriptionVip.Instance.extensions.GetExtension<IAppleExtensions>().RestoreTransactions(OnRestored);
     }
 
     private void OnRestored(bool result)

@@ -219,7 +219,6 @@ public class UIMenuPanel : MonoBehaviour
         _myWorkListWrapper.SetActive(true);
 
         _infoBtn.SetActive(true);
-
         // The my-work list is rebuilt on every open so newly finished pictures appear. The gallery
         // list is not rebuilt on tab switch.
         RefershMyWorkScView();

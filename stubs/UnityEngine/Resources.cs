@@ -41,8 +41,10 @@ namespace UnityEngine
             return null;
         }
 
+        // Drops the loader's hold on its assets; those the game still references stay alive, the rest are collected.
         public static AsyncOperation UnloadUnusedAssets()
         {
+            ClearCache();
             return new AsyncOperation();
         }
 
@@ -145,7 +147,7 @@ namespace UnityEngine
             int brace = token.IndexOf('{');
             string typeName = brace < 0 ? token : token.Substring(0, brace);
             Type type = FindType(typeName) ?? throw new TypeLoadException("unknown component type " + typeName);
-            Component c = type == typeof(Transform) ? go.transform : go.AddComponent(type);
+            Component c = go.AddComponent(type);
             if (brace < 0)
             {
                 return;
