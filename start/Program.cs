@@ -5,6 +5,7 @@ using System.Collections.Concurrent;
 using System.Globalization;
 using System.IO;
 using System.Threading;
+using HedgehogTeam.EasyTouch;
 using UnityEngine;
 
 public static class GameHost
@@ -55,20 +56,19 @@ public static class GameHost
 
 public static class Program
 {
-    const string Usage = "dotnet run --project start -- [seconds] [--offline] [--debug] [--test-server] [--delete-data] [--data DIR]";
+    const string Usage = "dotnet run --project start -- [seconds] [--offline] [--test-server] [--delete-data] [--data DIR]";
 
     public static int Main(string[] args)
     {
         float seconds = 30f;
         bool offline = false;
         string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "lowpoly");
-        bool debug = false, testServer = false, deleteData = false;
+        bool testServer = false, deleteData = false;
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
             {
                 case "--offline": offline = true; break;
-                case "--debug": debug = true; break;
                 case "--test-server": testServer = true; break;
                 case "--delete-data": deleteData = true; break;
                 case "--data": data = args[++i]; break;
@@ -86,12 +86,12 @@ public static class Program
         GameHost.Start(data, cdn == null ? null : cdn.Url, () =>
         {
             GameDebug switches = GameObject.Find("GameDebug").GetComponent<GameDebug>();
-            switches.DEBUG = debug;
             switches.TEST_SERVER_DATA = testServer;
             switches.DELETELOCALDATA = deleteData;
         });
 
-        // Input typed while the game runs: "click PATH", "drag PATH dx dy [SURFACE]", "key Escape", "quit".
+        // Input typed while the game runs: "click PATH", "drag PATH dx dy [SURFACE]", "pinch in|out [STEPS]",
+        // "key Escape", "quit".
         ConcurrentQueue<string> commands = new ConcurrentQueue<string>();
         new Thread(() => { string line; while ((line = Console.ReadLine()) != null) commands.Enqueue(line); }) { IsBackground = true }.Start();
 
@@ -114,7 +114,7 @@ public static class Program
         return 0;
     }
 
-    static void Feed(string[] words)
+    public static void Feed(string[] words)
     {
         if (words.Length == 0) return;
         GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : null;
@@ -133,6 +133,9 @@ public static class Program
                 UICamera.hoveredObject = null;
                 target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
                 break;
+            case "pinch" when words.Length > 1 && (words[1] == "in" || words[1] == "out"):
+                Pinch(words[1] == "in", words.Length > 2 ? int.Parse(words[2], CultureInfo.InvariantCulture) : 10);
+                break;
             case "key" when words.Length > 1 && Enum.TryParse(words[1], out KeyCode key):
                 UnityHost.PressKey(key);
                 break;
@@ -143,5 +146,21 @@ public static class Program
                 Console.WriteLine("unknown or not found: " + string.Join(" ", words));
                 break;
         }
+    }
+
+    // Two fingers on the touch layer, pinching STEPS frames long (one pinch event a frame), then lifted, as EasyTouch
+    // reports it.
+    static void Pinch(bool pinchIn, int steps)
+    {
+        Gesture gesture = new Gesture { pickedObject = GameObject.Find("GameTouchLayer"), deltaPinch = 100f };
+        EasyTouch.Raise(EasyTouch.EvtType.On_TouchStart2Fingers, gesture);
+        for (int i = 0; i < steps; i++)
+        {
+            Thread.Sleep(10);
+            UnityHost.Frame();
+            EasyTouch.Raise(pinchIn ? EasyTouch.EvtType.On_PinchIn : EasyTouch.EvtType.On_PinchOut, gesture);
+        }
+        EasyTouch.Raise(EasyTouch.EvtType.On_PinchEnd, gesture);
+        EasyTouch.Raise(EasyTouch.EvtType.On_TouchUp2Fingers, gesture);
     }
 }

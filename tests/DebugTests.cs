@@ -43,6 +43,8 @@ public class DebugTests
     [Fact]
     public void DebugMode_ListsEveryPicture_OpensTomorrowsWithoutAdsOrTutorial_TopPanelButtonsFinishAndReset()
     {
+        // Debug mode passes the purchase checks, so no start option sets it; only the scene object's field does.
+        Assert.Equal(2, Program.Main(new[] { "5", "--debug" }));
         TestGame.Start(null, false, () => Switches(true, true));
         Assert.Equal(8 + 1, Gallery.childCount); // every ranked picture (202, order 2, first) and the ad tile
         WaitForThumbnails();

@@ -96,12 +96,28 @@ public class PicturesTests
         Assert.Equal(1, PlayerPrefs.GetInt("DAILYNEW_ORDER"));
     }
 
+    /// <summary>A typed drag on a picture scrolls its list, which springs back within its bounds, and slides the open setting popup out.</summary>
+    static void DragScrolls(string list)
+    {
+        Transform popup = TestGame.Find(Menu + "/TopPanel/SettingPopUp").transform;
+        TestGame.Click(TestGame.Find(Menu + "/TopPanel/SettingBtn"));
+        TestGame.RunUntil(() => popup.localPosition.x == 0f, "the popup sliding in");
+        Transform view = TestGame.Find(list).transform.parent;
+        float y = view.localPosition.y;
+        Program.Feed(("drag " + list + "/UIMenuItem_1 0 300").Split(' '));
+        Assert.Equal(y + 300f, view.localPosition.y);
+        TestGame.RunUntil(() => popup.localPosition.x == 200f, "the popup sliding out");
+        // Two columns of 458: the gallery's four rows are 12 taller than the clip, My Works' one row is not.
+        TestGame.RunUntil(() => view.localPosition.y == y + (list == Gallery ? 12f : 0f), "the list springing back within its bounds");
+    }
+
     [Fact]
     public void MyWorksListsPlayedPicturesNewestFirstAndGalleryTabComesBack()
     {
         // Played before: 103, and earlier 999, which the list no longer has.
         TestGame.Start(configure: () => PlayerPrefs.SetString("MY_PICTURE_LIST", "103;999"));
         WaitCovers(Gallery);
+        DragScrolls(Gallery);
         TestGame.Click(Item(Gallery, "102").gameObject);
         Assert.Equal(LowPolyStageManager.STAGE.GAME, LowPolyStageManager.Instance.stage);
         TestGame.Click(TestGame.Find("GameUIRoot/UITopPanel(Clone)/BackBtn"));
@@ -110,6 +126,7 @@ public class PicturesTests
         TestGame.Click(TestGame.Find(Menu + "/TopPanel/MyArtWorkBtn"));
         Assert.Null(TestGame.Find(Gallery));
         Assert.Equal("102,103", Shown(MyWorks));
+        DragScrolls(MyWorks);
         Assert.All(Items(MyWorks), i => Assert.True(Loaded(i)));
         Assert.True(TestGame.Find(Menu + "/TopPanel/MyArtWorkBtn/Sprite").GetComponent<UISprite>().enabled);
         Assert.False(TestGame.Find(Menu + "/TopPanel/GalleryBtn/Sprite").GetComponent<UISprite>().enabled);

@@ -68,20 +68,6 @@ public class PlayTests
         UICamera.hoveredObject = null;
     }
 
-    static void Pinch(EasyTouch.EvtType type, float delta = 0f)
-    {
-        EasyTouch.Raise(type, new Gesture { pickedObject = TestGame.Find("GameTouchLayer"), deltaPinch = delta });
-    }
-
-    static void PinchTo(EasyTouch.EvtType type, float scale)
-    {
-        for (int k = 0; k < 300 && Image.fullImageScale != scale; k++)
-        {
-            UnityHost.Frame();
-            Pinch(type, 500f);
-        }
-    }
-
     [Theory]
     [InlineData("101", "", "game")]
     [InlineData("104", "", "subscription")]
@@ -171,13 +157,12 @@ public class PlayTests
     {
         Play("102");
         Drag(Piece(2).gameObject, new Vector3(-200f, -300f), Layer);
-        Pinch(EasyTouch.EvtType.On_TouchStart2Fingers);
+        // Two fingers down: piece touch is off.
+        EasyTouch.Raise(EasyTouch.EvtType.On_TouchStart2Fingers, new Gesture { pickedObject = TestGame.Find("GameTouchLayer") });
         Drag(Piece(3).gameObject, Spot(3), Layer);
         Assert.Equal(UIPieceItem.TYPE.SCVIEW_IETM, Piece(3).type);
-        PinchTo(EasyTouch.EvtType.On_PinchOut, 3f);
+        Program.Feed(new[] { "pinch", "out", "30" });
         Assert.Equal(3f, Image.fullImageScale);
-        Pinch(EasyTouch.EvtType.On_PinchEnd);
-        Pinch(EasyTouch.EvtType.On_TouchUp2Fingers);
         UnityHost.Frame();
         Assert.True(Layer.GetComponent<UIDragTouchLayer>().enabled && Piece(2).GetComponent<UIDragPieceItem>().enabled);
 
@@ -189,10 +174,11 @@ public class PlayTests
         Assert.Equal(new Vector3(524f, 506f), At);
         Assert.Null(Piece(2).GetComponent<TweenAlpha>());
 
-        Pinch(EasyTouch.EvtType.On_TouchStart2Fingers);
-        PinchTo(EasyTouch.EvtType.On_PinchIn, 1f);
+        Program.Feed(new[] { "pinch", "in", "30" });
         Assert.Equal(1f, Image.fullImageScale);
         Assert.Equal(new Vector3(0f, 190f), At);
+        Drag(Piece(3).gameObject, Spot(3), Layer);
+        Assert.Equal(UIPieceItem.TYPE.ATTACH_PIECE, Piece(3).type);
     }
 
     [Fact]
