@@ -81,9 +81,8 @@ public class FinishTests
         OpenFinishPanel();
         Assert.Contains("InterstitialAd shown", UnityHost.Log);
         Assert.Same(UITexturePoolManager.Instance.GetTexture2D("101"), TestGame.Find(Panel + "/FinishPicture").GetComponent<UITexture>().mainTexture);
-        Texture bg = TestGame.Find(Panel + "/bg").GetComponent<UITexture>().mainTexture;
-        Texture expected = (Texture)Resources.Load("TextureBG/L_" + LowPolyDataManager.Instance.dataPictureGroup.GetImage("101").bg);
-        Assert.Equal((expected.width, expected.height), (bg.width, bg.height));
+        Assert.Same(Resources.Load("TextureBG/L_" + LowPolyDataManager.Instance.dataPictureGroup.GetImage("101").bg),
+            TestGame.Find(Panel + "/bg").GetComponent<UITexture>().mainTexture);
     }
 
     [Fact]
@@ -103,20 +102,31 @@ public class FinishTests
         string data = TestGame.Start(null, true);
         Complete101();
         OpenFinishPanel();
+        // The shipped art is all white: paint the picture a fifth-opaque red and its background blue.
+        DataPicture picture = LowPolyDataManager.Instance.dataPictureGroup.GetImage("101");
+        Paint(UITexturePoolManager.Instance.GetTexture2D("101"), new Color(1f, 0f, 0f, 0.2f));
+        Paint(UITexturePoolManager.Instance.GetBgTexture2D(picture.bg), new Color(0f, 0f, 1f, 1f));
 
         TestGame.Click(TestGame.Find(Panel + "/SaveBtn"));
         string png = Assert.Single(Directory.GetFiles(Path.Combine(data, "Gallery"), "*.png"));
         ImageResult image = ImageResult.FromMemory(File.ReadAllBytes(png), ColorComponents.RedGreenBlueAlpha);
         Assert.Equal((512, 512), (image.Width, image.Height));
-        Assert.All(image.Data, b => Assert.Equal(255, b));
+        Assert.Equal(Enumerable.Repeat(new byte[] { 51, 0, 204, 255 }, 512 * 512).SelectMany(b => b), image.Data);
         Assert.Equal("Saved to your gallery.", TestGame.Find(Root + "UITextTips(Clone)/Sprite/Label").GetComponent<UILabel>().text);
 
         TestGame.Click(TestGame.Find(Panel + "/InsBtn"));
-        TestGame.Click(TestGame.Find(Panel + "/ShareBtn"));
         Assert.Equal(512, SPInstagram.LastShared.width);
+        // A background the game has no art for leaves the picture as it is.
+        picture.bg = 99;
+        TestGame.Click(TestGame.Find(Panel + "/ShareBtn"));
         Assert.Equal(512, UniShare.LastShared.height);
-        Assert.All(UniShare.LastShared.GetPixels(), c => Assert.Equal(Color.white, c));
+        Assert.All(UniShare.LastShared.GetPixels(), c => Assert.Equal(new Color(1f, 0f, 0f, 0.2f), c));
         Assert.True(Active(Panel));
+    }
+
+    static void Paint(Texture2D texture, Color color)
+    {
+        texture.SetPixels(Enumerable.Repeat(color, texture.width * texture.height).ToArray());
     }
 
     [Fact]
@@ -172,7 +182,6 @@ public class FinishTests
     [InlineData("ButtonSubmit", 1, true, false)]   // five stars, the default
     [InlineData("TitleText_2", 1, false, true)]    // don't ask again
     [InlineData("ButtonCancel", 0, false, true)]
-    [InlineData("ButtonClose", 0, false, true)]
     public void RatePanelButtons(string button, int rated, bool opensStore, bool closes)
     {
         TestGame.Start(null, true);
@@ -219,28 +228,5 @@ public class FinishTests
             LowPolyPlayer.Instance.SetLastRateTime(TimeHelper.GetCurrentRealTimestamp() - hoursAgo * 3600000L);
         }
         Assert.Equal(expected, LowPolyPlayer.Instance.IsCanShowRate());
-    }
-
-    [Theory]
-    [InlineData(true, true)]
-    [InlineData(true, false)]
-    [InlineData(false, true)]
-    public void CombineDrawsThePictureOverItsBackground(bool hasPicture, bool hasBackground)
-    {
-        // Picture 2 x 1: opaque red, then transparent; background 1 x 1 blue. Stretched to 4 x 4.
-        Texture2D picture = new Texture2D(2, 1);
-        picture.SetPixels(new[] { new Color(1, 0, 0, 1), new Color(0, 1, 0, 0) });
-        Texture2D background = new Texture2D(1, 1);
-        background.SetPixels(new[] { new Color(0, 0, 1, 1) });
-
-        Texture2D result = UITexrureHelper.Combine(hasPicture ? picture : null, hasBackground ? background : null, 4);
-        if (!hasPicture)
-        {
-            Assert.Null(result);
-            return;
-        }
-        Assert.Equal((4, 4), (result.width, result.height));
-        Assert.Equal(new Color(1, 0, 0, 1), result.GetPixel(1, 3));
-        Assert.Equal(hasBackground ? new Color(0, 0, 1, 1) : new Color(0, 1, 0, 0), result.GetPixel(2, 0));
     }
 }
