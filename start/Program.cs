@@ -118,6 +118,7 @@ public static class Program
     {
         if (words.Length == 0) return;
         GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : null;
+        int steps = 10;
         switch (words[0])
         {
             case "click" when target != null:
@@ -133,8 +134,9 @@ public static class Program
                 UICamera.hoveredObject = null;
                 target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
                 break;
-            case "pinch" when words.Length > 1 && (words[1] == "in" || words[1] == "out"):
-                Pinch(words[1] == "in", words.Length > 2 ? int.Parse(words[2], CultureInfo.InvariantCulture) : 10);
+            case "pinch" when words.Length > 1 && (words[1] == "in" || words[1] == "out")
+                && (words.Length < 3 || int.TryParse(words[2], NumberStyles.None, CultureInfo.InvariantCulture, out steps)):
+                Pinch(words[1] == "in", steps);
                 break;
             case "key" when words.Length > 1 && Enum.TryParse(words[1], out KeyCode key):
                 UnityHost.PressKey(key);
