@@ -12,14 +12,14 @@ public class AESEncryptTool : MonoBehaviour
 
     public string Encrypt(byte[] contentBytes)
     {
-        RijndaelManaged rijndaelManaged = new RijndaelManaged();
+        using RijndaelManaged rijndaelManaged = new RijndaelManaged();
         // Key must be 16, 24 or 32 bytes and IV 16 bytes, else these setters throw.
         rijndaelManaged.Key = _keyBytes;
         rijndaelManaged.IV = _ivBytes;
         rijndaelManaged.Mode = CipherMode.CBC;
         rijndaelManaged.Padding = PaddingMode.PKCS7;
 
-        ICryptoTransform cTransform = rijndaelManaged.CreateEncryptor();
+        using ICryptoTransform cTransform = rijndaelManaged.CreateEncryptor();
         // PKCS7 always adds padding, so 20 input bytes give 32 and 16 give 32.
         byte[] resultArray = cTransform.TransformFinalBlock(contentBytes, 0, contentBytes.Length);
         return System.Convert.ToBase64String(resultArray, 0, resultArray.Length);
@@ -27,12 +27,12 @@ public class AESEncryptTool : MonoBehaviour
 
     public string Decipher(byte[] contentBytes)
     {
-        RijndaelManaged rijndaelManaged = new RijndaelManaged();
+        using RijndaelManaged rijndaelManaged = new RijndaelManaged();
         rijndaelManaged.Key = _keyBytes;
         rijndaelManaged.IV = _ivBytes;
         rijndaelManaged.Mode = System.Security.Cryptography.CipherMode.CBC;
         rijndaelManaged.Padding = System.Security.Cryptography.PaddingMode.PKCS7;
-        ICryptoTransform cTransform = rijndaelManaged.CreateDecryptor();
+        using ICryptoTransform cTransform = rijndaelManaged.CreateDecryptor();
         // Expects raw ciphertext, so Base64 from Encrypt must be decoded first; a mismatched key
         // usually fails the padding check and throws.
         byte[] resultArray = cTransform.TransformFinalBlock(contentBytes, 0, contentBytes.Length);

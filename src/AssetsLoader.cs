@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using LitJson;
 
@@ -176,6 +177,8 @@ public class AssetsLoader : MonoBehaviour
         else
         {
             Debug.Log("assetBundle Load Failed !!!  " + www.error);
+
+            LoadFailedMenuItemImageCallback(TID);
         }
 
         www = null;
@@ -235,6 +238,19 @@ public class AssetsLoader : MonoBehaviour
     /// </summary>
     private IEnumerator ParseBundle(string TID, AssetBundle assetBundle)
     {
+        // Bytes that are not a pack (a corrupt or partly written file) fail the load, and the
+        // cached copy is dropped so that the next request downloads the pack again.
+        if (assetBundle == null)
+        {
+            if (AssetConfig.Instance.IsDownLoadFileExist(TID))
+            {
+                File.Delete(AssetConfig.Instance.GetSaveDownLoadFileName(TID));
+            }
+
+            LoadFailedMenuItemImageCallback(TID);
+            yield break;
+        }
+
         // Only the first bundle stored for a TID is kept.
         if (!_assetBundleDic.ContainsKey(TID))
         {

@@ -73,7 +73,7 @@ public class AwsSignedUrl : MonoBehaviour
         {
             bufPolicy = SHA1.ComputeHash(bufPolicy);
 
-            RSACryptoServiceProvider RSA = new RSACryptoServiceProvider();
+            using RSACryptoServiceProvider RSA = new RSACryptoServiceProvider();
             RSA.FromXmlString(privateKey);
             RSAPKCS1SignatureFormatter RSAFormatter = new RSAPKCS1SignatureFormatter(RSA);
             RSAFormatter.SetHashAlgorithm("SHA1");

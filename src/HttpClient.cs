@@ -79,9 +79,6 @@ public class HttpClient : MonoBehaviour
             if (handler != null)
             {
                 handler(false, null, TID);
-
-                www.Dispose();
-                www = null;
             }
         }
         else
@@ -89,11 +86,11 @@ public class HttpClient : MonoBehaviour
             if (handler != null)
             {
                 handler(true, www.bytes, TID);
-
-                www.Dispose();
-                www = null;
             }
         }
+
+        www.Dispose();
+        www = null;
     }
 
     /// <summary>

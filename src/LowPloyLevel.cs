@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class LowPloyLevel : MonoBehaviour
 {
@@ -27,15 +28,15 @@ public class LowPloyLevel : MonoBehaviour
             p.x = posX;
             p.y = posY;
             // str is rebuilt whenever x or y changes, so it always matches "index,x,y", e.g. index
-            // 3 at (1.5, -2) gives "3,1.5,-2".
-            p.str = i + "," + posX + "," + posY;
+            // 3 at (1.5, -2) gives "3,1.5,-2" whatever the device's decimal separator.
+            p.str = i + "," + posX.ToString(CultureInfo.InvariantCulture) + "," + posY.ToString(CultureInfo.InvariantCulture);
             return p;
         }
         public void UpdatePos(Vector2 pos)
         {
             x = pos.x;
             y = pos.y;
-            str = index + "," + x + "," + y;
+            str = index + "," + x.ToString(CultureInfo.InvariantCulture) + "," + y.ToString(CultureInfo.InvariantCulture);
         }
     }
     private int _piecesAmount;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class LowPolyGameInit : MonoBehaviour 
@@ -82,9 +83,11 @@ public class LowPolyGameInit : MonoBehaviour
     private void CheckVersion()
     {
         float preVersion = LowPolyPlayer.Instance.GetVersion();
-        // The app version is compared as one number, e.g. "1.3" becomes 1.3, which beats a stored
-        // 1.2. The stored default is 0, so a first install counts as an upgrade.
-        float curVersion = float.Parse (Application.version);
+        // The app version's first two parts are compared as one number, e.g. "1.3" or "1.3.2"
+        // becomes 1.3, which beats a stored 1.2, whatever the device's decimal separator. The
+        // stored default is 0, so a first install counts as an upgrade.
+        string[] versionParts = Application.version.Split('.');
+        float curVersion = float.Parse (versionParts.Length > 1 ? versionParts[0] + "." + versionParts[1] : versionParts[0], CultureInfo.InvariantCulture);
         // A downgrade or an unchanged version leaves the stored value alone.
         if (curVersion > preVersion) {
             // 新版本

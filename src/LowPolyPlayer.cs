@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// 玩家数据(GameObject)
@@ -516,7 +517,7 @@ public class LowPolyPlayer : MonoBehaviour
         for (int i = 0, iMax = pieces.Length; i < iMax; i++)
         {
             string[] cell = pieces[i].Split(',');
-            LowPloyLevel.Piece piece = LowPloyLevel.Piece.Create(int.Parse(cell[0]), float.Parse(cell[1]), float.Parse(cell[2]));
+            LowPloyLevel.Piece piece = LowPloyLevel.Piece.Create(int.Parse(cell[0]), float.Parse(cell[1], CultureInfo.InvariantCulture), float.Parse(cell[2], CultureInfo.InvariantCulture));
             pieceList.Add(piece);
         }
         return pieceList;

@@ -57,8 +57,8 @@ public class MultiRowWrapContent : UIWrapContent
     public override void WrapContent()
     {
         // Integer division drops a partial row: 7 children with RowNum 2 give 3 rows and extents
-        // of 1.5 item sizes.
-        float extents = itemSize * (mChildren.Count / RowNum) * 0.5f;
+        // of 1.5 item sizes. Horizontally the children stand in one line, so all of them count.
+        float extents = itemSize * (mHorizontal ? mChildren.Count : mChildren.Count / RowNum) * 0.5f;
         // Panel corners are converted into the content's local space before comparing with child
         // positions.
         Vector3[] corners = mPanel.worldCorners;

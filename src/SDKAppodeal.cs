@@ -36,8 +36,8 @@ public class SDKAppodeal : MonoBehaviour
     private void RequestBannerView()
     {
         // Pixels per dp, since dp are based on 160 dpi. Example: at dpi 480 on a 1080x1920 screen
-        // the factor is 3, the width is 360 dp, the height is 137 px or 45 dp, and Y is 640 -
-        // 22.5, which truncates to 617.
+        // the factor is 3, the width is 360 dp, the height is 137 px or 45 dp, and the top edge Y
+        // is 640 - 45 = 595, so the banner ends at the bottom of the screen.
         float dpi = Screen.dpi / 160.0f;
         float widthP = Screen.width;
         // The banner takes 2/28 of the screen height.
@@ -45,7 +45,7 @@ public class SDKAppodeal : MonoBehaviour
         int widthDP = (int)(widthP / dpi);
         int heightDP = (int)(heightP / dpi);
         AdSize adSize = new AdSize(widthDP, heightDP);
-        _bannerPositionYDP = (int)(Screen.height / dpi - 0.5f * heightDP);
+        _bannerPositionYDP = (int)(Screen.height / dpi - heightDP);
         _bannerView = new BannerView(LowPolySDKConstant.Instance.ADMOB_BANNNERID, adSize, 0, _bannerPositionYDP);
 
         // Load a banner ad.
@@ -128,6 +128,8 @@ public class SDKAppodeal : MonoBehaviour
 
     public void HandleInterstitialAdClosed(object sender, EventArgs args)
     {
+        // The closed ad has already been replaced by the next one, so it is released here.
+        ((InterstitialAd)sender).Destroy();
         if (_interstitialCallback != null)
         {
             _interstitialCallback();
@@ -146,6 +148,8 @@ public class SDKAppodeal : MonoBehaviour
     IEnumerator RequestInterstitialAdCoroutine(float delayTime)
     {
         yield return new WaitForSeconds(delayTime);
+        // The ad that failed to load is released before its replacement is made.
+        _interstitialAd.Destroy();
         RequestInterstitialAd();
     }
 

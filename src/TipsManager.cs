@@ -55,6 +55,11 @@ public class TipsManager : MonoBehaviour
         }
         else if (todayInt > tipsDate)
         {
+            // Hints that were switched off by running out come back on with the new count.
+            if (LowPolyPlayer.Instance.GetTipsLeftTimes() <= 0)
+            {
+                LowPolyPlayer.Instance.SetTipsOn(true);
+            }
             LowPolyPlayer.Instance.SetTipsDate(todayInt);
             LowPolyPlayer.Instance.SetTipsLeftTimes(_dailyHintsCount);
         }

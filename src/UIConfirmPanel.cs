@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A dialog set up through Init. Confirm either runs the action directly or, when a video is
-/// required, runs it only after the rewarded video reports finished.
+/// A dialog set up through Init. Confirm either runs the action directly and closes or, when a
+/// video is required, runs it only after the rewarded video reports finished.
 /// </summary>
 public class UIConfirmPanel : MonoBehaviour {
 
@@ -43,8 +43,11 @@ public class UIConfirmPanel : MonoBehaviour {
     public void ConfirmCallback(GameObject go) {
         if (_isNeedWatchVideo) {
             WatchRewardVideo();
-        } else if (_onConfirmClick != null) {
-            _onConfirmClick();
+        } else {
+            if (_onConfirmClick != null) {
+                _onConfirmClick();
+            }
+            CloseCallBack(gameObject);
         }
         
     }

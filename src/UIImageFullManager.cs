@@ -494,12 +494,12 @@ public class UIImageFullManager : MonoBehaviour
                     DragValidBorderPosY = base_Bottom + (DragValidBorderHeightK * image_scale + DragValidBorderHeightC) * 0.5f;
                 }
             }
-
-            _DragValidBorderPos = new Vector3(DragValidBorderPosX, DragValidBorderPosY, 0);
-            _DragValidBorder.transform.localPosition = _DragValidBorderPos;
-            // The image and the border always share one position after a zoom out.
-            _fullImageTransform.localPosition = _DragValidBorderPos;
         }
+
+        _DragValidBorderPos = new Vector3(DragValidBorderPosX, DragValidBorderPosY, 0);
+        _DragValidBorder.transform.localPosition = _DragValidBorderPos;
+        // The image and the border always share one position after a zoom.
+        _fullImageTransform.localPosition = _DragValidBorderPos;
     }
 
     /// <summary>

@@ -206,11 +206,13 @@ public class UIMenuItem : MonoBehaviour
 
     /// <summary>
     /// The ad tile hides all picture overlays. Setting _isNext to false stops Update from writing
-    /// the countdown. _TID and _bg are left as they were.
+    /// the countdown. _TID and _bg are left as they were, but the picture's load handler is
+    /// dropped so that a late download does not paint over the tile.
     /// </summary>
     public void UpdateAdItem(bool isRight)
     {
         _itemType = ITEM_TYPE.AD;
+        AssetImageHandler.Instance.RemoveHandler(_TID);
 
         _loadingGo.SetActive(false);
         _vipGo.SetActive(false);

@@ -211,6 +211,7 @@ public class FinishTests
         Assert.False(UnityHost.QuitRequested);
         TestGame.Click(TestGame.Find(Root + "UIConfirmPanel(Clone)/ButtonConfirm"));
         Assert.True(UnityHost.QuitRequested);
+        Assert.Null(TestGame.Find(Root + "UIConfirmPanel(Clone)"));
     }
 
     [Theory]

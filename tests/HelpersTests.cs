@@ -215,5 +215,15 @@ public class HelpersTests
         scroll.MoveRelative(new Vector3(0, -120, 0)); // past the top: no row may go above the first
         Assert.Equal(new Vector3(0, -200, 0), Item(4).localPosition);
         Assert.True(scroll.restrictWithinPanel);
+
+        // Horizontally the children stand in one line and wrap by its whole length.
+        scroll.movement = UIScrollView.Movement.Horizontal;
+        panel.baseClipCenter = new Vector2(250, -120); // the clip offset is (0, 120) by now
+        wrap.minIndex = 0;
+        wrap.maxIndex = 9;
+        wrap.SortBasedOnScrollMovement();
+        scroll.MoveRelative(new Vector3(-100, 0, 0)); // scrolled right: the first child wraps to the end
+        Assert.Equal(new Vector3(600, 0, 0), Item(0).localPosition);
+        Assert.Equal(new[] { 6, 1, 2, 3, 4, 5 }, shown);
     }
 }

@@ -75,6 +75,12 @@ public class PicturesTests
         Assert.Equal(Defaults + ",ad", Shown(Gallery));
         Transform[] items = Items(Gallery);
         Assert.All(items.Take(6), i => Assert.True(Active(i, "Loading/Icon") && Cover(i) == null));
+        // The list drops 106 while it downloads: its cell becomes the ad tile and keeps the ad.
+        TestGame.Find(Menu).GetComponent<UIListLoopGallery>().Refersh(Defaults.Split(',').Take(5).ToList());
+        TestGame.RunUntil(() => UITexturePoolManager.Instance.IsLoadTexture2D("106"), "the download of 106");
+        Assert.StartsWith("pixel_ad_", Cover(items[5]).name);
+        LowPolyUIManager.Instance.UIMenuPanel.RefershGalleryScView();
+        items = Items(Gallery);
         WaitCovers(Gallery);
         Assert.All(items.Take(6), i => Assert.Equal(new Color(0, 0, 0, 1), i.Find("Texture").GetComponent<UITexture>().color));
         Assert.Equal(new[] { "", "", "", "Vip", "Video", "" }, items.Take(6).Select(Marks));
@@ -179,10 +185,21 @@ public class PicturesTests
         Assert.Equal(File.ReadAllBytes(Path.Combine(TestGame.Root, "start", "cdn", "android_1024", "classic", "json", "ranking_classic.json")),
             File.ReadAllBytes(Path.Combine(data, "DataConfig", "ranking_classic.json")));
 
+        string real = UnityHost.CdnUrl;
+        string partly = Path.Combine(data, "Image", "Android", "103.lpab");
+        File.WriteAllBytes(partly, File.ReadAllBytes(partly).Take(100).ToArray());
+
         TestGame.Start(data, offline: true);
         Assert.Equal(Defaults + ",ad", Shown(Gallery));
+        // The partly written pack fails and is dropped; a tap downloads it again.
+        Transform item = Item(Gallery, "103");
+        TestGame.RunUntil(() => Active(item, "Loading/Failed"), "the failed mark");
+        Assert.False(File.Exists(partly));
+        UnityHost.CdnUrl = real;
+        TestGame.Click(item.gameObject);
         WaitCovers(Gallery);
         Assert.DoesNotContain(UnityHost.Log, l => l.StartsWith("download asset bundle failed"));
+        Assert.True(File.Exists(partly));
     }
 
     [Theory]

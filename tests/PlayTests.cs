@@ -156,6 +156,11 @@ public class PlayTests
     public void PanningMovesThePictureWithinItsBorderAndPinchingZoomsWithPieceTouchOff()
     {
         Play("102");
+        // Panned to the top, a zoom puts the border's bottom back at the tray.
+        Canvas.UpdatePosition(new Vector3(0f, 5000f));
+        Canvas.UpdateScale(0.5f);
+        Assert.Equal(new Vector3(0f, 346.5f), At);
+        Assert.Equal(At, Root.transform.Find("UIImagePanel/DragValidBorder").localPosition);
         Drag(Piece(2).gameObject, new Vector3(-200f, -300f), Layer);
         // Two fingers down: piece touch is off.
         EasyTouch.Raise(EasyTouch.EvtType.On_TouchStart2Fingers, new Gesture { pickedObject = TestGame.Find("GameTouchLayer") });
@@ -315,15 +320,17 @@ public class PlayTests
     }
 
     [Theory]
-    [InlineData(null, -1, 30, 0)]
-    [InlineData(-1, 5, 30, 0)]
-    [InlineData(0, 5, 5, 0)]
-    [InlineData(1, 5, 5, 1)]
-    public void HintsRefillToThirtyOnlyOnALaterDay(int? savedDay, int saved, int left, int dateDay)
+    [InlineData(null, -1, 30, 0, 0)]
+    [InlineData(-1, 5, 30, 0, 0)]  // hints switched off by the player stay off
+    [InlineData(-1, 0, 30, 0, 1)]  // hints switched off by running out come back on
+    [InlineData(0, 5, 5, 0, 0)]
+    [InlineData(1, 5, 5, 1, 0)]
+    public void HintsRefillToThirtyOnlyOnALaterDay(int? savedDay, int saved, int left, int dateDay, int on)
     {
         TestGame.Start(null, false, () =>
         {
             PlayerPrefs.SetInt("TIPS_LEFT_TIMES", saved);
+            PlayerPrefs.SetInt("IS_TIPS_ON", 0);
             if (savedDay.HasValue)
             {
                 PlayerPrefs.SetInt("TIPS_DATE", TimeHelper.DateTimeToInt(DateTime.Today.AddDays(savedDay.Value)));
@@ -331,5 +338,6 @@ public class PlayTests
         });
         Assert.Equal(left, Int("TIPS_LEFT_TIMES"));
         Assert.Equal(TimeHelper.DateTimeToInt(DateTime.Today.AddDays(dateDay)), Int("TIPS_DATE"));
+        Assert.Equal(on, Int("IS_TIPS_ON"));
     }
 }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -54,6 +55,18 @@ public class PlayerTests
         Assert.Empty(player.GetPieces(UIPieceItem.TYPE.ATTACH_PIECE, "101"));
         Assert.Equal(0, player.GetPictureProgress("101"));
         Assert.False(player.GetPictureFinish("101"));
+
+        // A device whose decimal separator is a comma.
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            player.SetPieces(UIPieceItem.TYPE.SINGLE_PIECE, "101", single);
+            Assert.Equal(new[] { 1.5f, 0f }, Restart().GetPieces(UIPieceItem.TYPE.SINGLE_PIECE, "101").Select(p => p.x));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        }
     }
 
     [Theory]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UTNotifications;
 using Xunit;
@@ -49,6 +50,19 @@ public class StartTests
         // The list the version check saved is read again offline.
         AssertGallery(6);
         Assert.Single(Manager.Instance.ScheduledNotifications);
+
+        // A three-part version on a device whose decimal separator is a comma.
+        try
+        {
+            TestGame.Start(data, offline: true, () => { UnityHost.Version = "1.2.3"; CultureInfo.CurrentCulture = new CultureInfo("de-DE"); });
+            Assert.Contains("[NORMAL] upgrade version", UnityHost.Log);
+            Assert.Equal(1.2f, PlayerPrefs.GetFloat("VERSION_CODE"));
+        }
+        finally
+        {
+            UnityHost.Version = "1.0";
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        }
     }
 
     static void AssertGallery(int pictures)

@@ -125,6 +125,9 @@ public class StoreTests
         UnityHost.Run(0.8f);
         Assert.False(BannerView.IsShowing);
         TestGame.RunUntil(() => BannerView.IsShowing, "the banner", 1f);
+        // The shown interstitial is released; the banner ends at the bottom of the screen.
+        Assert.Contains("InterstitialAd destroyed", UnityHost.Log);
+        Assert.Contains("Banner shown at 0,595 dp, 360x45 dp", UnityHost.Log);
 
         TestGame.Click(TestGame.Find("GameUIRoot/UITopPanel(Clone)/BackBtn"));
         Assert.Equal(LowPolyStageManager.STAGE.MENU, LowPolyStageManager.Instance.stage);

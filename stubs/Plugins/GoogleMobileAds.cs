@@ -130,6 +130,8 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request) { Load(); }
 
+        public void Destroy() { Debug.Log("InterstitialAd destroyed"); }
+
         protected override void Shown() { ShownCount++; }
     }
 
