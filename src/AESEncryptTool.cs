@@ -22,7 +22,7 @@ public class AESEncryptTool : MonoBehaviour
         using ICryptoTransform cTransform = rijndaelManaged.CreateEncryptor();
         // PKCS7 always adds padding, so 20 input bytes give 32 and 16 give 32.
         byte[] resultArray = cTransform.TransformFinalBlock(contentBytes, 0, contentBytes.Length);
-        return System.Convert.ToBase64String(resultArray, 0, resultArray.Length);
+        return Convert.ToBase64String(resultArray, 0, resultArray.Length);
     }
 
     public string Decipher(byte[] contentBytes)
@@ -30,23 +30,22 @@ public class AESEncryptTool : MonoBehaviour
         using RijndaelManaged rijndaelManaged = new RijndaelManaged();
         rijndaelManaged.Key = _keyBytes;
         rijndaelManaged.IV = _ivBytes;
-        rijndaelManaged.Mode = System.Security.Cryptography.CipherMode.CBC;
-        rijndaelManaged.Padding = System.Security.Cryptography.PaddingMode.PKCS7;
+        rijndaelManaged.Mode = CipherMode.CBC;
+        rijndaelManaged.Padding = PaddingMode.PKCS7;
         using ICryptoTransform cTransform = rijndaelManaged.CreateDecryptor();
         // Expects raw ciphertext, so Base64 from Encrypt must be decoded first; a mismatched key
         // usually fails the padding check and throws.
         byte[] resultArray = cTransform.TransformFinalBlock(contentBytes, 0, contentBytes.Length);
-        return System.Text.Encoding.UTF8.GetString(resultArray);
+        return Encoding.UTF8.GetString(resultArray);
     }
 
     public void Init()
     {
         // Missing prefab or component makes the next lines throw NullReferenceException.
-        UnityEngine.Object obj = Resources.Load("EncryptData/AESEncryptCode");
-        GameObject gameObject = obj as GameObject;
-        AEDEncryptCode dataMagr = gameObject.GetComponent<AEDEncryptCode>();
-        _keyBytes = Encoding.UTF8.GetBytes(dataMagr.CryptKey);
-        _ivBytes = Encoding.UTF8.GetBytes(dataMagr.CryptIV);
+        GameObject prefab = Resources.Load("EncryptData/AESEncryptCode") as GameObject;
+        AEDEncryptCode encryptCode = prefab.GetComponent<AEDEncryptCode>();
+        _keyBytes = Encoding.UTF8.GetBytes(encryptCode.CryptKey);
+        _ivBytes = Encoding.UTF8.GetBytes(encryptCode.CryptIV);
     }
 
     public static AESEncryptTool Instance

@@ -25,23 +25,23 @@ public class DataLocalization
         switch (systemLanguage)
         {
             case SystemLanguage.English:
-                return (string)_json["English"];
+                return _json["English"];
             case SystemLanguage.French:
-                return (string)_json["French"];
+                return _json["French"];
             case SystemLanguage.German:
-                return (string)_json["German"];
+                return _json["German"];
             case SystemLanguage.Korean:
-                return (string)_json["Korean"];
+                return _json["Korean"];
             case SystemLanguage.Japanese:
-                return (string)_json["Japanese"];
+                return _json["Japanese"];
             case SystemLanguage.Portuguese:
-                return (string)_json["Portuguese"];
+                return _json["Portuguese"];
             case SystemLanguage.Spanish:
-                return (string)_json["Spanish"];
+                return _json["Spanish"];
             case SystemLanguage.Russian:
-                return (string)_json["Russian"];
+                return _json["Russian"];
             default:
-                return (string)_json["English"];
+                return _json["English"];
         }
     }
 }

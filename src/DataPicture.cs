@@ -47,9 +47,9 @@ public class DataPicture : IComparable<DataPicture>
 
     public string Load(int nRank, JSONNode json)
     {
-        TID = (string)json["id"];
+        TID = json["id"];
         
-        price = JsonReaderHelper.Int((string)json["price"]);        
+        price = JsonReaderHelper.Int(json["price"]);        
 
         // Price 1 marks VIP and 2 marks reward video. Any other value leaves both flags false.
         if (price == 1)
@@ -64,12 +64,12 @@ public class DataPicture : IComparable<DataPicture>
 
         rank = nRank;
         
-        order = JsonReaderHelper.Int((string)json["order"]);
+        order = JsonReaderHelper.Int(json["order"]);
         // This field is shared across all loads and keeps the highest order seen. Negative orders
         // never lower it below 0.
         if (maxOrder < order) maxOrder = order;
 
-		bg = JsonReaderHelper.Int((string)json["bg"]);        
+		bg = JsonReaderHelper.Int(json["bg"]);        
         
         return TID;
     }

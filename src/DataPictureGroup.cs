@@ -121,8 +121,8 @@ public class DataPictureGroup
     {
         if (bin != null)
         {
-            bool isError = JsonHelper.VerifyFormat(bin);
-            if (isError == false)
+            bool isValid = JsonHelper.VerifyFormat(bin);
+            if (!isValid)
             {
                 return;
             }

@@ -97,7 +97,7 @@ public class HttpClient : MonoBehaviour
     /// Polls every 5 seconds; AppearInternet runs only on a change to reachable, and because
     /// _isAvailable starts false the first reachable check counts.
     /// </summary>
-    private System.Collections.IEnumerator CheckInternetCoroutine()
+    private IEnumerator CheckInternetCoroutine()
     {
         while (true)
         {

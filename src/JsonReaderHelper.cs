@@ -23,9 +23,8 @@ public class JsonReaderHelper
         return int.Parse(value);
     }
 
-    public static int Int(string json )
+    public static int Int(string value )
     {
-        string value = json;
         if (value == null || value == string.Empty)
             return 0;
         return int.Parse(value);

@@ -12,7 +12,7 @@ public class NGUIUIHelper : MonoBehaviour
     #region class defined method
 
     /// <summary>
-    /// hiểu defined method
+    /// defined method
     /// </summary>
     public void PlayMove(GameObject parent , Vector3 from , Vector3 to , float duration)
     {
@@ -29,7 +29,7 @@ public class NGUIUIHelper : MonoBehaviour
     }
 
     /// <summary>
-    /// hiểu defined method
+    /// defined method
     /// </summary>
     public void PlayBlink(GameObject parent , float delay, float duration)
     {
@@ -47,7 +47,7 @@ public class NGUIUIHelper : MonoBehaviour
     }
 
     /// <summary>
-    /// hiểu defined method
+    /// defined method
     /// </summary>
     public void PlayFade(GameObject parent , float from , float to , float duration , int count)
     {
@@ -150,7 +150,7 @@ public class NGUIUIHelper : MonoBehaviour
     }
     
     /// <summary>
-    /// hiểu fade out
+    /// fade out
     /// </summary>
     static public void FadeOut(GameObject parent , float delay , float duration)
     {

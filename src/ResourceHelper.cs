@@ -8,6 +8,6 @@ public class ResourceHelper
     public static GameObject Load(string path)
     {
         GameObject prefab = Resources.Load<GameObject>(path);
-        return (GameObject)Object.Instantiate(prefab);
+        return Object.Instantiate(prefab);
     }
 }

@@ -43,7 +43,7 @@ public class UIDragPieceItem : UIDragDropItem
     {
         // The match test comes first, so a matching piece attaches wherever it is released.
         bool isMatch = _UIPieceItem.IsMatch();
-        if (isMatch == true)
+        if (isMatch)
         {
             //如果匹配成功
             _UIPieceItem.SetType(UIPieceItem.TYPE.ATTACH_PIECE);

@@ -119,7 +119,7 @@ public class UIImageFullManager : MonoBehaviour
             // Only on wide screens: y is 180 with a banner and 40 without. The image and the drag
             // border move together so they stay aligned.
             float screenY = 180f;
-            if (isShowBanner == false)
+            if (!isShowBanner)
             {
                 screenY = 40f;
             }
@@ -402,7 +402,7 @@ public class UIImageFullManager : MonoBehaviour
     {
         float bottomBorder = LowPolyConfig.DESIGN_SCREEN_HEIGHT_HALF - LowPolyConfig.GAME_BOTTOM_HEIGHT;
         bool isShowBanner = LowPolyPlayer.Instance.IsShowBannber();                 //是否显示banner
-        if (isShowBanner == true)
+        if (isShowBanner)
         {
             bottomBorder = LowPolyConfig.DESIGN_SCREEN_HEIGHT_HALF - LowPolyConfig.GAME_BOTTOM_HEIGHT_BANNER;
         }
@@ -428,7 +428,7 @@ public class UIImageFullManager : MonoBehaviour
 
         float base_Bottom = -720f;
         bool isShowBanner = LowPolyPlayer.Instance.IsShowBannber();                 //是否显示banner
-        if (isShowBanner == false)
+        if (!isShowBanner)
         {
             base_Bottom = -790f;
         }
@@ -530,7 +530,7 @@ public class UIImageFullManager : MonoBehaviour
             //往上时移，limit是拖动有效顶部区域
             float limit = 380f + pos_y_offset;
             bool isShowBanner = LowPolyPlayer.Instance.IsShowBannber();                 //是否显示banner
-            if (isShowBanner == false)
+            if (!isShowBanner)
             {
                 limit = 240f + pos_y_offset;
             }

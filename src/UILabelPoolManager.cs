@@ -15,7 +15,7 @@ public class UILabelPoolManager : MonoBehaviour
     public void Load()
     {
         // Repeated calls do nothing after the first.
-        if (_isLoad == false)
+        if (!_isLoad)
         {
             _isLoad = true;
             for (int i = 0; i < INIT_LABEL_COUNT; i++)

@@ -73,7 +73,7 @@ public class UIListLoopGallery : MonoBehaviour
         {
             // The ad uses the same odd-left, even-right rule as other items, so the layout keeps
             // alternating.
-            bool isLeft = index % 2 == 1 ? true : false;
+            bool isLeft = index % 2 == 1;
             UIMenuItem item = go.GetComponent<UIMenuItem>();
             item.Init(isLeft);
             item.UpdateAdItem(isLeft);
@@ -82,7 +82,7 @@ public class UIListLoopGallery : MonoBehaviour
 
         // 正常显示
         // 1 左 0 右
-        bool isLeft2 = index % 2 == 1 ? true : false;
+        bool isLeft2 = index % 2 == 1;
         UIMenuItem item2 = go.GetComponent<UIMenuItem>();
         item2.Init(isLeft2);
 

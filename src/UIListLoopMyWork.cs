@@ -56,7 +56,7 @@ public class UIListLoopMyWork : MonoBehaviour
     void OnItemRefresh(GameObject go, int index)
     {
         // 1 左 0 右
-        bool isLeft = index % 2 == 1 ? true : false;
+        bool isLeft = index % 2 == 1;
         UIMenuItem item = go.GetComponent<UIMenuItem>();
         item.Init(isLeft);
 

@@ -144,7 +144,7 @@ public class UISubscriptionPanel : MonoBehaviour {
     /// </summary>
     public void Closed() {
         this.transform.SetParent(null);
-        UnityEngine.Object.Destroy(this.gameObject);
+        Destroy(gameObject);
     }
 
     public void BackClick(GameObject button) {

@@ -8,16 +8,16 @@ using UnityEngine;
 /// </summary>
 public class UITopPanel : MonoBehaviour {
 
-    private UnityEngine.GameObject _HintBtn;
-    private UnityEngine.GameObject _FinishBtn;
-    private UnityEngine.GameObject _HintLeftCount;
+    private GameObject _HintBtn;
+    private GameObject _FinishBtn;
+    private GameObject _HintLeftCount;
     private int _hintButtonPosTopY;
     private int _hintButtonPosBottomY;
     private int _numberButtonPosTopY;
     private int _numberButtonPosBottomY;
 
-    private UnityEngine.GameObject _settingBtn;
-    private UnityEngine.GameObject _NumberBtn;
+    private GameObject _settingBtn;
+    private GameObject _NumberBtn;
 
 
     public UISettingAni settingAni { get { return _settingAni; } }
@@ -136,7 +136,7 @@ public class UITopPanel : MonoBehaviour {
         enable = !enable;
         LowPolyPlayer.Instance.SetMusicOn(enable);
         UpdateSettingPopup();
-        if (enable == true) 
+        if (enable) 
             AudioBGManager.Instance.PlayBgMucic();           
         else 
             AudioBGManager.Instance.StopBgMucic();
@@ -177,7 +177,7 @@ public class UITopPanel : MonoBehaviour {
         // Nothing happens when the level has no loose pieces.
         bool enable = LowPloyLevel.Instance.IsHadSinglePieces();
 
-        if (enable == true) {
+        if (enable) {
 			LowPloyLevel.Instance.ClearSinglePieces();
 			LowPolyManager.Instance.DropSinglePieces();
 		}
@@ -248,7 +248,7 @@ public class UITopPanel : MonoBehaviour {
         _FinishBtn.SetActive(finish);
         _settingBtn.SetActive(!finish);
 
-        if (finish == true) {
+        if (finish) {
             _settingAni.PlayOut();
         }
         _HintBtn.SetActive(!finish);
@@ -395,11 +395,11 @@ public class UITopPanel : MonoBehaviour {
     private UISprite _HintDisable;
     private UISprite _numberEnable;
     private UISprite _numberDisable;
-    private UnityEngine.GameObject _musicBtn;
+    private GameObject _musicBtn;
     private UISprite _musicEnable;
     private UISprite _musicDisable;
 
-    private UnityEngine.GameObject _vibrationBtn;
+    private GameObject _vibrationBtn;
     private UISprite _vibrationEnable;
     private UISprite _vibrationDisable;
     #endregion
