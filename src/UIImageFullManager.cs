@@ -418,13 +418,9 @@ public class UIImageFullManager : MonoBehaviour
 
         // zoom is a delta added to the current scale.
         _fullImageScale = scale.x + zoom;
-        _fullImageScale = Mathf.Clamp(_fullImageScale, 1.0f, 3.0f);
+        _fullImageScale = Mathf.Clamp(_fullImageScale, 1.0f, LowPolyConfig.FULL_IMAGE_SCALE_MAX);
 
         //设全图大小为W*H，最大缩放比率为K，容器的大小设定为K*W*(K*H-H)/(K-1)
-        float FULL_IMAGE_SCALE_MAX = 3f;
-        float DESIGN_SCREEN_WIDTH = 1024;
-        float DESIGN_SCREEN_HEIGHT = 1820;
-        float image_scale = _fullImageScale;
 
         float base_Bottom = -720f;
         bool isShowBanner = LowPolyPlayer.Instance.IsShowBannber();                 //是否显示banner
@@ -435,37 +431,37 @@ public class UIImageFullManager : MonoBehaviour
 
         // K = (3·1024 − 1820) / 2 = 626 and C = (3·1820 − 3·1024) / 2 = 1194. Height = 626·s +
         // 1194, which gives 1820 at s = 1 and 3072 (3 × 1024) at s = 3.
-        float DragValidBorderHeightK = (FULL_IMAGE_SCALE_MAX * DESIGN_SCREEN_WIDTH - DESIGN_SCREEN_HEIGHT) / (FULL_IMAGE_SCALE_MAX - 1);
-        float DragValidBorderHeightC = (FULL_IMAGE_SCALE_MAX * DESIGN_SCREEN_HEIGHT - FULL_IMAGE_SCALE_MAX * DESIGN_SCREEN_WIDTH) / (FULL_IMAGE_SCALE_MAX - 1);
+        float DragValidBorderHeightK = (LowPolyConfig.FULL_IMAGE_SCALE_MAX * LowPolyConfig.DESIGN_SCREEN_WIDTH - LowPolyConfig.DESIGN_SCREEN_HEIGHT) / (LowPolyConfig.FULL_IMAGE_SCALE_MAX - 1);
+        float DragValidBorderHeightC = (LowPolyConfig.FULL_IMAGE_SCALE_MAX * LowPolyConfig.DESIGN_SCREEN_HEIGHT - LowPolyConfig.FULL_IMAGE_SCALE_MAX * LowPolyConfig.DESIGN_SCREEN_WIDTH) / (LowPolyConfig.FULL_IMAGE_SCALE_MAX - 1);
 
-        float DragValidBorderHeight = DragValidBorderHeightK * image_scale + DragValidBorderHeightC;
+        float DragValidBorderHeight = DragValidBorderHeightK * _fullImageScale + DragValidBorderHeightC;
 
         // Width grows linearly, for example 2048 at s = 2.
-        _DragValidBorder.width = (int)(DESIGN_SCREEN_WIDTH * _fullImageScale);
+        _DragValidBorder.width = (int)(LowPolyConfig.DESIGN_SCREEN_WIDTH * _fullImageScale);
         _DragValidBorder.height = (int)(DragValidBorderHeight);
 
         _fullImageTransform.localScale = new Vector2(_fullImageScale, _fullImageScale);        
-        Vector3 _DragValidBorderPos = _DragValidBorder.transform.localPosition;
-        float DragValidBorderPosX = _DragValidBorderPos.x;
-        float DragValidBorderPosY = _DragValidBorderPos.y;
+        Vector3 dragValidBorderPos = _DragValidBorder.transform.localPosition;
+        float DragValidBorderPosX = dragValidBorderPos.x;
+        float DragValidBorderPosY = dragValidBorderPos.y;
 
         if (zoom >= 0)
         {
             //正常纵向的拖动有效范围（定位在上方）
-            float dis1 = _DragValidBorderPos.y - (DragValidBorderHeightK * image_scale + DragValidBorderHeightC) * 0.5f - base_Bottom;
+            float dis1 = dragValidBorderPos.y - (DragValidBorderHeightK * _fullImageScale + DragValidBorderHeightC) * 0.5f - base_Bottom;
             if (dis1 >= 0)
             {
-                DragValidBorderPosY = base_Bottom + (DragValidBorderHeightK * image_scale + DragValidBorderHeightC) * 0.5f;
+                DragValidBorderPosY = base_Bottom + (DragValidBorderHeightK * _fullImageScale + DragValidBorderHeightC) * 0.5f;
             }
         }
         else
         {
             // When zooming out, if the narrower border no longer reaches past its offset, x snaps
             // to the edge 512·(s − 1) on the same side.
-            if (_DragValidBorder.width <= Mathf.Abs(_DragValidBorderPos.x) * 2 + DESIGN_SCREEN_WIDTH)
+            if (_DragValidBorder.width <= Mathf.Abs(dragValidBorderPos.x) * 2 + LowPolyConfig.DESIGN_SCREEN_WIDTH)
             {
                 float v = 0;
-                if (_DragValidBorderPos.x >= 0)
+                if (dragValidBorderPos.x >= 0)
                 {
                     v = 1;
                 }
@@ -475,31 +471,31 @@ public class UIImageFullManager : MonoBehaviour
                 }
                 if (v != 0)
                 {
-                    DragValidBorderPosX = DESIGN_SCREEN_WIDTH * 0.5f * (image_scale - 1) * v;
+                    DragValidBorderPosX = LowPolyConfig.DESIGN_SCREEN_WIDTH * 0.5f * (_fullImageScale - 1) * v;
                 }
             }
 
-            if (_DragValidBorderPos.y <= 0 && _DragValidBorder.height <= Mathf.Abs(_DragValidBorderPos.y) * 2 + DESIGN_SCREEN_HEIGHT)
+            if (dragValidBorderPos.y <= 0 && _DragValidBorder.height <= Mathf.Abs(dragValidBorderPos.y) * 2 + LowPolyConfig.DESIGN_SCREEN_HEIGHT)
             {
                 // Below centre with a short border, the top edge is pinned to the screen top: y =
                 // 910 − height / 2, which is 0 at s = 1.
-                DragValidBorderPosY = DESIGN_SCREEN_HEIGHT * 0.5f - (DragValidBorderHeightK * image_scale + DragValidBorderHeightC) * 0.5f;
+                DragValidBorderPosY = LowPolyConfig.DESIGN_SCREEN_HEIGHT * 0.5f - (DragValidBorderHeightK * _fullImageScale + DragValidBorderHeightC) * 0.5f;
             }
             else
             {
                 //获得拖动有效范围的正常纵向初始位置
-                float dis1 = _DragValidBorderPos.y - (DragValidBorderHeightK * image_scale + DragValidBorderHeightC) * 0.5f - base_Bottom;
+                float dis1 = dragValidBorderPos.y - (DragValidBorderHeightK * _fullImageScale + DragValidBorderHeightC) * 0.5f - base_Bottom;
                 if (dis1 >= 0)
                 {
-                    DragValidBorderPosY = base_Bottom + (DragValidBorderHeightK * image_scale + DragValidBorderHeightC) * 0.5f;
+                    DragValidBorderPosY = base_Bottom + (DragValidBorderHeightK * _fullImageScale + DragValidBorderHeightC) * 0.5f;
                 }
             }
         }
 
-        _DragValidBorderPos = new Vector3(DragValidBorderPosX, DragValidBorderPosY, 0);
-        _DragValidBorder.transform.localPosition = _DragValidBorderPos;
+        dragValidBorderPos = new Vector3(DragValidBorderPosX, DragValidBorderPosY, 0);
+        _DragValidBorder.transform.localPosition = dragValidBorderPos;
         // The image and the border always share one position after a zoom.
-        _fullImageTransform.localPosition = _DragValidBorderPos;
+        _fullImageTransform.localPosition = dragValidBorderPos;
     }
 
     /// <summary>
@@ -528,11 +524,11 @@ public class UIImageFullManager : MonoBehaviour
         if (currPos.y >= 0)
         {
             //往上时移，limit是拖动有效顶部区域
-            float limit = 380f + pos_y_offset;
+            float limit = LowPolyConfig.GAME_BOTTOM_HEIGHT_BANNER + pos_y_offset;
             bool isShowBanner = LowPolyPlayer.Instance.IsShowBannber();                 //是否显示banner
             if (!isShowBanner)
             {
-                limit = 240f + pos_y_offset;
+                limit = LowPolyConfig.GAME_BOTTOM_HEIGHT + pos_y_offset;
             }
             
             if (currPos.y >= limit)

@@ -114,7 +114,7 @@ public class UIPieceItem : MonoBehaviour
 		// matches within 64 units and at scale 0.25 within 32 units.
 		float distance = (src - dst).sqrMagnitude;
 		float scale = GetFullImageScale ();
-		if (distance <= (64 * 64) * scale) 
+		if (distance <= LowPolyConfig.POLY_MATCH_SQUAREDISTANCE * scale) 
 		{
 			isMatch = true;
 		}
@@ -203,21 +203,21 @@ public class UIPieceItem : MonoBehaviour
 
 		// Keeps touchSize inside ±512 x ±910. Example: x = -480 with touchSize.x = 50 reaches
 		// -530, so x becomes -462.
-		if (pos.x <= 0 && (pos.x - _dataMidPoint.touchSize.x) < -512f)
+		if (pos.x <= 0 && (pos.x - _dataMidPoint.touchSize.x) < -LowPolyConfig.DESIGN_SCREEN_WIDTH_HALF)
 		{
-			posX = -512f + _dataMidPoint.touchSize.x;
+			posX = -LowPolyConfig.DESIGN_SCREEN_WIDTH_HALF + _dataMidPoint.touchSize.x;
 		}
-		if (pos.x >= 0 && (pos.x + _dataMidPoint.touchSize.x) > 512f)
+		if (pos.x >= 0 && (pos.x + _dataMidPoint.touchSize.x) > LowPolyConfig.DESIGN_SCREEN_WIDTH_HALF)
 		{
-			posX = 512f - _dataMidPoint.touchSize.x;
+			posX = LowPolyConfig.DESIGN_SCREEN_WIDTH_HALF - _dataMidPoint.touchSize.x;
 		}
-		if (pos.y <= 0 && (pos.y - _dataMidPoint.touchSize.y) < -910f)
+		if (pos.y <= 0 && (pos.y - _dataMidPoint.touchSize.y) < -LowPolyConfig.DESIGN_SCREEN_HEIGHT_HALF)
 		{
-			posY = -910f + _dataMidPoint.touchSize.y;
+			posY = -LowPolyConfig.DESIGN_SCREEN_HEIGHT_HALF + _dataMidPoint.touchSize.y;
 		}
-		if (pos.y >= 0 && (pos.y + _dataMidPoint.touchSize.y) > 910f)
+		if (pos.y >= 0 && (pos.y + _dataMidPoint.touchSize.y) > LowPolyConfig.DESIGN_SCREEN_HEIGHT_HALF)
 		{
-			posY = 910f - _dataMidPoint.touchSize.y;
+			posY = LowPolyConfig.DESIGN_SCREEN_HEIGHT_HALF - _dataMidPoint.touchSize.y;
 		}
 	
 		pos = new Vector2 (posX, posY);
@@ -244,7 +244,7 @@ public class UIPieceItem : MonoBehaviour
 
 	private void PlayMatchAni(Vector3 from, Vector3 to)
 	{
-		float delayTime = 0.05f;
+		float delayTime = LowPolyConfig.PIECE_MOVE_DURATION;
 		NGUIUIHelper.Instance.PlayMove (this.gameObject, from, to, delayTime);
 		// The blink uses the same 0.05 s delay passed to PlayMove; vibration follows 0.3 s after
 		// the blink starts.

@@ -81,7 +81,7 @@ public class UIPiecesManager : MonoBehaviour
 
 		// Raised by 140 for the banner, plus 85 when IsIPhoneX; without the banner only the 85
 		// applies. Example: origin -800 with banner on IsIPhoneX gives -575.
-		_BottomContainer.localPosition = new Vector2 (pos.x, _BottomContainerOriginY + 140 + offset);
+		_BottomContainer.localPosition = new Vector2 (pos.x, _BottomContainerOriginY + LowPolyConfig.BANNER_PIXEL_LENGTH + offset);
 
 		bool isShowBanner = LowPolyPlayer.Instance.IsShowBannber ();
 		if (!isShowBanner) 
