@@ -15,9 +15,9 @@ public class DataPictureGroup
     /// </summary>
     public DataPicture GetImage(string TID)
     {
-        DataPicture sys;
-        _dicPictures.TryGetValue(TID, out sys);
-        return sys;
+        DataPicture picture;
+        _dicPictures.TryGetValue(TID, out picture);
+        return picture;
     }
 
     /// <summary>
@@ -27,13 +27,9 @@ public class DataPictureGroup
     public List<string> GetAllPictures()
     {
         List<string> list = new List<string>();
-        using (Dictionary<string, DataPicture>.ValueCollection.Enumerator enumerator = this._dicPictures.Values.GetEnumerator())
+        foreach (DataPicture picture in _dicPictures.Values)
         {
-            while (enumerator.MoveNext())
-            {
-                DataPicture current = enumerator.Current;
-                list.Add(current.TID);
-            }
+            list.Add(picture.TID);
         }
         return list;
     }
@@ -41,25 +37,17 @@ public class DataPictureGroup
     public List<string> GetRankPictureList()
     {
         List<string> list = new List<string>();
-        List<DataPicture> list2 = new List<DataPicture>();
-        using (Dictionary<string, DataPicture>.ValueCollection.Enumerator enumerator = this._dicPictures.Values.GetEnumerator())
+        List<DataPicture> pictures = new List<DataPicture>();
+        foreach (DataPicture picture in _dicPictures.Values)
         {
-            while (enumerator.MoveNext())
-            {
-                DataPicture current = enumerator.Current;
-                list2.Add(current);
-            }
+            pictures.Add(picture);
         }
         // Sort uses the ordering DataPicture itself defines; it throws if DataPicture gives no
         // comparison.
-        list2.Sort();
-        using (List<DataPicture>.Enumerator enumerator2 = list2.GetEnumerator())
+        pictures.Sort();
+        foreach (DataPicture picture in pictures)
         {
-            while (enumerator2.MoveNext())
-            {
-                DataPicture current2 = enumerator2.Current;
-                list.Add(current2.TID);
-            }
+            list.Add(picture.TID);
         }
         return list;
     }
@@ -67,26 +55,18 @@ public class DataPictureGroup
     public List<string> GetDefaultPictureList()
     {
         List<string> list = new List<string>();
-        List<DataPicture> list2 = new List<DataPicture>();
-        using (Dictionary<string, DataPicture>.ValueCollection.Enumerator enumerator = this._dicPictures.Values.GetEnumerator())
+        List<DataPicture> pictures = new List<DataPicture>();
+        foreach (DataPicture picture in _dicPictures.Values)
         {
-            while (enumerator.MoveNext())
-            {
-                DataPicture current = enumerator.Current;
-                // Only pictures with order 0 make up the default set, returned in the same sorted
-                // order as the ranked list.
-                if (current.order == 0)
-                    list2.Add(current);
-            }
+            // Only pictures with order 0 make up the default set, returned in the same sorted
+            // order as the ranked list.
+            if (picture.order == 0)
+                pictures.Add(picture);
         }
-        list2.Sort();
-        using (List<DataPicture>.Enumerator enumerator2 = list2.GetEnumerator())
+        pictures.Sort();
+        foreach (DataPicture picture in pictures)
         {
-            while (enumerator2.MoveNext())
-            {
-                DataPicture current2 = enumerator2.Current;
-                list.Add(current2.TID);
-            }
+            list.Add(picture.TID);
         }
         return list;
     }
