@@ -21,7 +21,7 @@ public class AngleHelper
     }
 
     //角度转化为弧度
-    public static float AngleToRadius(float angle)
+    public static float AngleToRadian(float angle)
     {
         return angle / 180 * Mathf.PI;
     }

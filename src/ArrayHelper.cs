@@ -60,9 +60,9 @@ public class ArrayHelper
 
 		for( int i = 0; i < length; ++i )
 		{
-			int lib = array[i].Length;
-			returnValue[i] = new T[lib];
-			for( int j = 0; j < lib; ++j )
+			int rowLength = array[i].Length;
+			returnValue[i] = new T[rowLength];
+			for( int j = 0; j < rowLength; ++j )
 			{
 				returnValue[i][j] = (T)array[i][j].Clone();
 			}

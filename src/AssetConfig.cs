@@ -48,25 +48,19 @@ public class AssetConfig : MonoBehaviour
 
     public string GetSaveDownLoadFileName(string TID)
     {
-        string path = Application.persistentDataPath + "/Image/Android/" + TID + AB_SUFFIX;
-
-        return path;
+        return Application.persistentDataPath + "/Image/Android/" + TID + AB_SUFFIX;
     }
 
     public string GetAssetDownLoadFileName(string TID)
     {
-        string path = "file://" + Application.persistentDataPath + "/Image/Android/" + TID + AB_SUFFIX;
-
-        return path;
+        return "file://" + Application.persistentDataPath + "/Image/Android/" + TID + AB_SUFFIX;
     }
 
     public string GetAssetStreamingFileName(string TID)
     {
         // On Android, streaming assets sit inside the APK, so they are read through a jar URL and
         // not a file path.
-        string path = "jar:file://" + Application.dataPath + "!/assets/Image/Android/" + TID + AB_SUFFIX;
-
-        return path;
+        return "jar:file://" + Application.dataPath + "!/assets/Image/Android/" + TID + AB_SUFFIX;
     }
 
     public static AssetConfig Instance

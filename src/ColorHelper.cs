@@ -39,7 +39,6 @@ public class ColorHelper : MonoBehaviour {
 
     public static Color GenColorAlpha(Color c, float a)
     {
-        Color color = new Color(c.r, c.g, c.b, c.a * a);
-        return color;
+        return new Color(c.r, c.g, c.b, c.a * a);
     }
 }

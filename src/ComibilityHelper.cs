@@ -7,8 +7,7 @@ public class ComibilityHelper {
         float aspectRadio = Screen.height * 1f / Screen.width;
         // Equals 1.7777778 * width / height, so a 1080x1920 screen gives 1.0 and a 1125x2436
         // screen gives about 0.82.
-        float conversion = 1.7777778f / aspectRadio;
-        return conversion;
+        return 1.7777778f / aspectRadio;
     }
 
     public static bool IsWideScreen()
@@ -34,7 +33,6 @@ public class ComibilityHelper {
 
     public static bool IsIPhoneX()
     {
-        bool isHeight = IsHeightScreen();
         return false;
     }
 }

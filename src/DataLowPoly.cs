@@ -35,9 +35,9 @@ public class DataLowPoly
 	/// Appends to the midpoint list without clearing it, so loading twice keeps both sets of
 	/// points.
 	/// </summary>
-	public void Load(string s, JSONNode json)
+	public void Load(string TID, JSONNode json)
 	{
-		TID = s;
+		this.TID = TID;
 
         JSONNode jBg = json["bg_color"];
         BgColor = new Color(jBg[0].AsFloat, jBg[1].AsFloat, jBg[2].AsFloat, jBg[3].AsFloat);
@@ -48,22 +48,20 @@ public class DataLowPoly
         
         JSONNode jDataList = json["data_list"];
         amount = jDataList.Count;
-        string key = string.Empty;
         
 		for(int i = 0; i < amount; i++)
         {
-            key = i + string.Empty;
             // Each entry holds seven numbers: target x,y, touch width,height, number x,y, then the
             // index.
-            JSONNode jString = jDataList[i];
+            JSONNode jPoint = jDataList[i];
 
 			MidPoint mp = new MidPoint();
-			mp.targetPos = new Vector2(jString[0].AsFloat, jString[1].AsFloat);
-			mp.touchSize = new Vector2(jString[2].AsFloat, jString[3].AsFloat);
-			mp.numberPos = new Vector2(jString[4].AsFloat, jString[5].AsFloat);
+			mp.targetPos = new Vector2(jPoint[0].AsFloat, jPoint[1].AsFloat);
+			mp.touchSize = new Vector2(jPoint[2].AsFloat, jPoint[3].AsFloat);
+			mp.numberPos = new Vector2(jPoint[4].AsFloat, jPoint[5].AsFloat);
 			// The index comes from the JSON, not the loop position, so list order and index can
 			// differ.
-			mp.index = jString[6].AsInt;
+			mp.index = jPoint[6].AsInt;
 			_midPointList.Add (mp);
         }
 	}

@@ -36,10 +36,10 @@ public class EventController
     {
         if (_map.ContainsKey(e.id))
         {
-            List<Handler> temp = _map[e.id];
+            List<Handler> handlers = _map[e.id];
             // Handlers must not add or remove handlers for this id while it runs, since changing a
             // List during foreach throws.
-            foreach (Handler handler in temp)
+            foreach (Handler handler in handlers)
             {
                 handler(e);
             }

@@ -26,10 +26,10 @@ public class FileHelper
     /// </summary>
     public static List<string> ReadFileList(string path)
     {
-        StreamReader sw;
+        StreamReader reader;
         if (File.Exists(path))
         {
-            sw = File.OpenText(path);
+            reader = File.OpenText(path);
         }
         else
         {
@@ -38,12 +38,12 @@ public class FileHelper
         }
         List<string> result = new List<string>();
         string text;
-        while ((text = sw.ReadLine()) != null)
+        while ((text = reader.ReadLine()) != null)
         {
             result.Add(text);
         }
-        sw.Close();
-        sw.Dispose();
+        reader.Close();
+        reader.Dispose();
         return result;
     }
 

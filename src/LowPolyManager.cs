@@ -41,8 +41,8 @@ public class LowPolyManager : MonoBehaviour
         _cameraController = mainCamera.AddComponent<CameraController>();
         _cameraController.Init();
 
-        GameObject topPanel = GameObject.Find("GameTouchLayer");
-        _gameTouchLayer = topPanel.GetComponent<GameTouchLayer>();
+        GameObject touchLayer = GameObject.Find("GameTouchLayer");
+        _gameTouchLayer = touchLayer.GetComponent<GameTouchLayer>();
         _gameTouchLayer.Init();
 
         _lowPolyCanvas = gameObject.AddComponent<LowPolyUICanvas>();

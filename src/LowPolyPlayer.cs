@@ -548,8 +548,8 @@ public class LowPolyPlayer : MonoBehaviour
     /// </summary>
     private bool GetBool(string key, int defaultValue = 0)
     {
-        int isTips = PlayerPrefs.GetInt(key, defaultValue);
-        if (isTips == 1)
+        int value = PlayerPrefs.GetInt(key, defaultValue);
+        if (value == 1)
         {
             return true;
         }

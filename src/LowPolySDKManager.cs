@@ -66,8 +66,7 @@ public class LowPolySDKManager : MonoBehaviour
         int bgValue = LowPolyDataManager.Instance.dataPictureGroup.GetImage(TID).bg;
         Texture2D texBackTexture = UITexturePoolManager.Instance.GetBgTexture2D(bgValue);
 
-        Texture2D texCombineTexture = UITexrureHelper.Combine(texTexture, texBackTexture,512);
-        return texCombineTexture;
+        return UITexrureHelper.Combine(texTexture, texBackTexture,512);
     }
 
     static public LowPolySDKManager Instance

@@ -118,8 +118,8 @@ public class LowPolyStageManager : MonoBehaviour
         bool isPlayerVip = LowPolyPlayer.Instance.GetVip();
         if (!isPlayerVip)
         {
-            bool b = LowPolyPlayer.Instance.IsShowBannber();
-            if (b)
+            bool isShowBanner = LowPolyPlayer.Instance.IsShowBannber();
+            if (isShowBanner)
             {
                 Debug.Log("关闭Interstitial 显示Banner广告");
                 SDKAppodeal.Instance.showBannerView();

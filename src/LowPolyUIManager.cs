@@ -43,8 +43,8 @@ public class LowPolyUIManager : MonoBehaviour
 
     public void ShowUIFinishPanel()
     {
-        GameObject ue_finishPanel = (GameObject)Resources.Load("UI/UIFinishPanel");
-        GameObject go = NGUITools.AddChild(_UIRoot, ue_finishPanel);
+        GameObject finishPanelPrefab = (GameObject)Resources.Load("UI/UIFinishPanel");
+        GameObject go = NGUITools.AddChild(_UIRoot, finishPanelPrefab);
         UIFinishPanel finishPanel = go.GetComponent<UIFinishPanel>();
         finishPanel.Init();
     }

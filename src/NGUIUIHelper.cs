@@ -164,11 +164,11 @@ public class NGUIUIHelper : MonoBehaviour
         tween.PlayForward();
     }    
 
-    IEnumerator DestroyComponent(Component ta ,float delayTime)
+    IEnumerator DestroyComponent(Component component ,float delayTime)
     {
         // WaitForSeconds uses scaled time, so while timeScale is 0 the component stays.
         yield return new WaitForSeconds(delayTime);
-        Destroy(ta);
+        Destroy(component);
     }
     #endregion
 }

@@ -38,14 +38,14 @@ public class SDKAppodeal : MonoBehaviour
         // Pixels per dp, since dp are based on 160 dpi. Example: at dpi 480 on a 1080x1920 screen
         // the factor is 3, the width is 360 dp, the height is 137 px or 45 dp, and the top edge Y
         // is 640 - 45 = 595, so the banner ends at the bottom of the screen.
-        float dpi = Screen.dpi / 160.0f;
+        float density = Screen.dpi / 160.0f;
         float widthP = Screen.width;
         // The banner takes 2/28 of the screen height.
         float heightP = 2.0f / 28.0f * Screen.height;
-        int widthDP = (int)(widthP / dpi);
-        int heightDP = (int)(heightP / dpi);
+        int widthDP = (int)(widthP / density);
+        int heightDP = (int)(heightP / density);
         AdSize adSize = new AdSize(widthDP, heightDP);
-        _bannerPositionYDP = (int)(Screen.height / dpi - heightDP);
+        _bannerPositionYDP = (int)(Screen.height / density - heightDP);
         _bannerView = new BannerView(LowPolySDKConstant.Instance.ADMOB_BANNNERID, adSize, 0, _bannerPositionYDP);
 
         // Load a banner ad.

@@ -46,7 +46,7 @@ public class HelpersTests
     {
         Assert.Equal(in0To360, AngleHelper.LimitAngleIn0_360(angle), 3);
         Assert.Equal(inPlusMinus180, AngleHelper.LimitAngleInNPI_PI(angle), 3);
-        Assert.Equal(angle * Mathf.PI / 180f, AngleHelper.AngleToRadius(angle), 3);
+        Assert.Equal(angle * Mathf.PI / 180f, AngleHelper.AngleToRadian(angle), 3);
     }
 
     [Fact]
