@@ -78,10 +78,10 @@ public class UIDragPieceItem : UIDragDropItem
             if (UIBigImageContainer != null)
             {
                 //在UIBigImageContainer
-                UIDragTouchLayer dragTouchLayer1 = LowPolyManager.Instance.lowPolyCanvas.dragManager.UIDragTouchLayer;
+                UIDragTouchLayer touchLayer = LowPolyManager.Instance.lowPolyCanvas.dragManager.UIDragTouchLayer;
                 // A drop on the picture is reparented to the touch layer, so the piece is parked
                 // exactly as if dropped there.
-                base.OnDragDropRelease(dragTouchLayer1.gameObject);
+                base.OnDragDropRelease(touchLayer.gameObject);
                 restriction = Restriction.None;
                 _UIPieceItem.SetType(UIPieceItem.TYPE.SINGLE_PIECE);                                //设置碎片类型
                 Vector2 pos = _UIPieceItem.GetLocalPosition();                                      //这里如果获得的是ScViewLocalPosition在SC有缩放时无效

@@ -262,10 +262,10 @@ public class UIImageFullManager : MonoBehaviour
         foreach (LowPloyLevel.Piece p in LowPloyLevel.Instance.attachPieceList)
         {
             GameObject go = NGUITools.AddChild(_itemParent.gameObject, tempGo);            
-            UITexture resytle = go.GetComponent<UITexture>();
-            resytle.mainTexture = AssetsLoader.Instance.GetGamePieceTexture(p.index);
-            resytle.MakePixelPerfect();
-            resytle.depth = depth;
+            UITexture pieceTexture = go.GetComponent<UITexture>();
+            pieceTexture.mainTexture = AssetsLoader.Instance.GetGamePieceTexture(p.index);
+            pieceTexture.MakePixelPerfect();
+            pieceTexture.depth = depth;
             go.transform.localPosition = new Vector3(p.x, p.y, 0);
             //关闭锚定红点
             SetNumberVisible(p.index, false);
@@ -287,12 +287,12 @@ public class UIImageFullManager : MonoBehaviour
         foreach (DataLowPoly.MidPoint point in dataLowPoly.midPointList)
         {
             GameObject go = NGUITools.AddChild(_tipsParent.gameObject, tempGo);            
-            UITexture resytle = go.GetComponent<UITexture>();
-            resytle.mainTexture = AssetsLoader.Instance.GetGamePieceTexture(point.index);
-            resytle.MakePixelPerfect();
+            UITexture pieceTexture = go.GetComponent<UITexture>();
+            pieceTexture.mainTexture = AssetsLoader.Instance.GetGamePieceTexture(point.index);
+            pieceTexture.MakePixelPerfect();
             go.transform.localPosition = point.targetPos;
-            resytle.depth = depth;
-            resytle.color = LowPolyConfig.NGUI_COLOR_BLACK_ALPHA0;
+            pieceTexture.depth = depth;
+            pieceTexture.color = LowPolyConfig.NGUI_COLOR_BLACK_ALPHA0;
             _dicPiecesTips.Add(point.index, go);            
         }
     }
@@ -587,9 +587,9 @@ public class UIImageFullManager : MonoBehaviour
         foreach (DataLowPoly.MidPoint point in dataLowPoly.midPointList)
         {
             GameObject go = NGUITools.AddChild(_itemParent.gameObject, tempGo);
-            UITexture resytle = go.GetComponent<UITexture>();
-            resytle.mainTexture = AssetsLoader.Instance.GetGamePieceTexture(point.index);
-            resytle.MakePixelPerfect();
+            UITexture pieceTexture = go.GetComponent<UITexture>();
+            pieceTexture.mainTexture = AssetsLoader.Instance.GetGamePieceTexture(point.index);
+            pieceTexture.MakePixelPerfect();
             go.transform.localPosition = point.targetPos;
         }
     }

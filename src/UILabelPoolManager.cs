@@ -40,8 +40,7 @@ public class UILabelPoolManager : MonoBehaviour
     {
         // number is 1-based: number 1 is index 0; valid only from 1 to 300 after Load, otherwise
         // the list indexer throws.
-        Transform label = _labelList[number - 1];
-        return label;
+        return _labelList[number - 1];
     }
 
     public void Reset()

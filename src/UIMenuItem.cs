@@ -163,13 +163,13 @@ public class UIMenuItem : MonoBehaviour
     /// Showing the loading UI restarts the spinner and clears the failed mark, so a retry starts
     /// from a clean state.
     /// </summary>
-    void SetLoadingUI(bool b)
+    void SetLoadingUI(bool isVisible)
     {
-        _loadingGo.SetActive(b);
-        if (b)
+        _loadingGo.SetActive(isVisible);
+        if (isVisible)
         {
             GameObject iconGo = _loadingGo.transform.Find("Icon").gameObject;
-            iconGo.gameObject.SetActive(true);
+            iconGo.SetActive(true);
             TweenRotation tween = iconGo.GetComponent<TweenRotation>();
             tween.Play();
             SetLoadingFailedUI(false);
@@ -180,10 +180,10 @@ public class UIMenuItem : MonoBehaviour
     /// In the failed state the spinner is hidden. _isLoadedTexure stays false, so the next tap on
     /// the item downloads again.
     /// </summary>
-    void SetLoadingFailedUI(bool b)
+    void SetLoadingFailedUI(bool isFailed)
     {
-        _loadingGo.transform.Find("Failed").gameObject.SetActive(b);
-        if (b)
+        _loadingGo.transform.Find("Failed").gameObject.SetActive(isFailed);
+        if (isFailed)
         {
             _loadingGo.transform.Find("Icon").gameObject.SetActive(false);
         }
@@ -294,12 +294,12 @@ public class UIMenuItem : MonoBehaviour
         _bg.color =  new Color(1, 1, 1, 1);
         // Background index 0 is used for every unfinished picture. Finished ones use their own bg
         // index.
-        int num = 0;
+        int bgIndex = 0;
         if(_isFinish)
         {
-            num = LowPolyDataManager.Instance.dataPictureGroup.GetImage(_TID).bg;
+            bgIndex = LowPolyDataManager.Instance.dataPictureGroup.GetImage(_TID).bg;
         }
-        _bg.mainTexture = UITexturePoolManager.Instance.GetBgTexture2D(num);
+        _bg.mainTexture = UITexturePoolManager.Instance.GetBgTexture2D(bgIndex);
     }
 
     public void ItemClick(GameObject button)
@@ -373,9 +373,9 @@ public class UIMenuItem : MonoBehaviour
                     return;
                 }
 
-                string text0 = LowPolyDataManager.Instance.dataLocalizationGroup.GetText("free_picture");
-                string text1 = LowPolyDataManager.Instance.dataLocalizationGroup.GetText("watch_video");
-                LowPolyUIManager.Instance.ShowUIConfirmPanel(WatchVideoSuccess, true, text0, text1);
+                string title = LowPolyDataManager.Instance.dataLocalizationGroup.GetText("free_picture");
+                string content = LowPolyDataManager.Instance.dataLocalizationGroup.GetText("watch_video");
+                LowPolyUIManager.Instance.ShowUIConfirmPanel(WatchVideoSuccess, true, title, content);
 
             }
             else

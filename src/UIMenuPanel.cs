@@ -48,23 +48,23 @@ public class UIMenuPanel : MonoBehaviour
     /// </summary>
     public void Init()
     {
-        Transform topPanel = transform.Find("TopPanel/GalleryBtn");
-        UIEventListener.Get(topPanel.gameObject).onClick = GalleryBtnClick;
-        _gallerySprite = topPanel.Find("Sprite").GetComponent<UISprite>();
+        Transform galleryBtn = transform.Find("TopPanel/GalleryBtn");
+        UIEventListener.Get(galleryBtn.gameObject).onClick = GalleryBtnClick;
+        _gallerySprite = galleryBtn.Find("Sprite").GetComponent<UISprite>();
         _gallerySprite.enabled = true;
-        _gallerySpriteNormal = topPanel.Find("Sprite_normal").GetComponent<UISprite>();
+        _gallerySpriteNormal = galleryBtn.Find("Sprite_normal").GetComponent<UISprite>();
         _gallerySpriteNormal.enabled = false;
-        _galleryLabel = topPanel.Find("Label").GetComponent<UILabel> ();
+        _galleryLabel = galleryBtn.Find("Label").GetComponent<UILabel> ();
         _galleryLabel.color = LowPolyConfig.TEXT_HIGHLIGHT_COLOR_0;
         _galleryLabel.text = LowPolyDataManager.Instance.dataLocalizationGroup.GetText("gallery");
 
-        Transform topPanel_01 = transform.Find("TopPanel/MyArtWorkBtn");
-        UIEventListener.Get(topPanel_01.gameObject).onClick = MyWorkBtnClick;
-        _myWorkSprite = topPanel_01.Find("Sprite").GetComponent<UISprite>();
+        Transform myWorkBtn = transform.Find("TopPanel/MyArtWorkBtn");
+        UIEventListener.Get(myWorkBtn.gameObject).onClick = MyWorkBtnClick;
+        _myWorkSprite = myWorkBtn.Find("Sprite").GetComponent<UISprite>();
         _myWorkSprite.enabled = false;
-        _myWorkSpriteNormal = topPanel_01.Find("Sprite_normal").GetComponent<UISprite>();
+        _myWorkSpriteNormal = myWorkBtn.Find("Sprite_normal").GetComponent<UISprite>();
         _myWorkSpriteNormal.enabled = true;
-        _myWorkLabel = topPanel_01.Find("Label").GetComponent<UILabel>();
+        _myWorkLabel = myWorkBtn.Find("Label").GetComponent<UILabel>();
         _myWorkLabel.color = LowPolyConfig.TEXT_NORMAL_COLOR;
         _myWorkLabel.text = LowPolyDataManager.Instance.dataLocalizationGroup.GetText("my_work");
 
@@ -84,10 +84,10 @@ public class UIMenuPanel : MonoBehaviour
             Transform bottomBar = transform.Find("TopPanel/BottomBar");
             bottomBar.GetComponent<UIWidget>().topAnchor.absolute += offset;
             bottomBar.GetComponent<UIWidget>().bottomAnchor.absolute += offset;
-            topPanel.GetComponent<UIWidget>().topAnchor.absolute += offset;
-            topPanel.GetComponent<UIWidget>().bottomAnchor.absolute += offset;
-            topPanel_01.GetComponent<UIWidget>().topAnchor.absolute += offset;
-            topPanel_01.GetComponent<UIWidget>().bottomAnchor.absolute += offset;
+            galleryBtn.GetComponent<UIWidget>().topAnchor.absolute += offset;
+            galleryBtn.GetComponent<UIWidget>().bottomAnchor.absolute += offset;
+            myWorkBtn.GetComponent<UIWidget>().topAnchor.absolute += offset;
+            myWorkBtn.GetComponent<UIWidget>().bottomAnchor.absolute += offset;
         }
 
 
@@ -98,9 +98,7 @@ public class UIMenuPanel : MonoBehaviour
     /// </summary>
     void InitSetting()
     {
-        string basePath = string.Empty;
-
-        basePath = "TopPanel/SettingPopUp";
+        string basePath = "TopPanel/SettingPopUp";
         
         transform.Find("TopPanel/SettingPopUp").gameObject.SetActive(false);
         transform.Find("TopPanel/SettingPopUp_iOS").gameObject.SetActive(false);
@@ -247,10 +245,9 @@ public class UIMenuPanel : MonoBehaviour
     void RefershMyWorkScView()
     {
         List<string> myWorkList = LowPolyPlayer.Instance.GetMyPictureList();
-        int num = myWorkList.Count;
         Dictionary<string, DataPicture> dic = LowPolyDataManager.Instance.dataPictureGroup.dicPictures;
         List<string> pictureList = new List<string>();
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < myWorkList.Count; i++)
         {
             string TID = myWorkList[i];
             if(dic.ContainsKey(TID))

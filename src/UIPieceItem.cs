@@ -283,12 +283,12 @@ public class UIPieceItem : MonoBehaviour
 		}
 	}
 
-	private void SetItemSurface(bool b)
+	private void SetItemSurface(bool isOn)
 	{
-		if (b) 
+		if (isOn) 
 		{
-			UIOnePieceSurface o = this.gameObject.GetComponent<UIOnePieceSurface> ();
-			if (o == null) 
+			UIOnePieceSurface surface = this.gameObject.GetComponent<UIOnePieceSurface> ();
+			if (surface == null) 
 			{
 				// At most one UIOnePieceSurface per piece; Destroy below takes effect at the end
 				// of the frame.
@@ -297,10 +297,10 @@ public class UIPieceItem : MonoBehaviour
 		} 
 		else 
 		{
-			UIOnePieceSurface o = this.gameObject.GetComponent<UIOnePieceSurface> ();
-			if (o != null) 
+			UIOnePieceSurface surface = this.gameObject.GetComponent<UIOnePieceSurface> ();
+			if (surface != null) 
 			{
-				Destroy (o);
+				Destroy (surface);
 			}
 		}
 	}
@@ -313,8 +313,7 @@ public class UIPieceItem : MonoBehaviour
 		Vector2 imagePos = LowPolyManager.Instance.lowPolyCanvas.imageFullManager.GetPosition ();
 		float scale = GetFullImageScale ();
 		// Example: targetPos (100, -50), scale 0.5, image at (20, 30) gives (70, 5).
-		Vector2 dst = _dataMidPoint.targetPos * scale + imagePos;
-		return dst;
+		return _dataMidPoint.targetPos * scale + imagePos;
 	}
 
 	//-------------------------------
@@ -358,8 +357,7 @@ public class UIPieceItem : MonoBehaviour
 	//-------------------------------
 	private float GetFullImageScale()
 	{
-		float scale = LowPolyManager.Instance.lowPolyCanvas.imageFullManager.fullImageScale;
-		return scale;
+		return LowPolyManager.Instance.lowPolyCanvas.imageFullManager.fullImageScale;
 	}
 
 	//-------------------------------

@@ -22,9 +22,9 @@ public class UIPieceTipsAni : MonoBehaviour
 		StartCoroutine (PlayFadeLoop (ta, 1, 0, duration, count));
 	}
 
-	private void SetTextureHighLight(bool b)
+	private void SetTextureHighLight(bool isHighLight)
 	{
-		if (b) 
+		if (isHighLight) 
 		{
 			UITexture tex = this.gameObject.GetComponent<UITexture> ();
 			tex.shader = Shader.Find ("Unlit/Transparent Colored (Bright)");

@@ -123,12 +123,12 @@ public class UIPiecesManager : MonoBehaviour
 
 		// Convert data value to Vector2
 		LowPloyLevel.Piece piece = new LowPloyLevel.Piece ();
-		foreach (DataLowPoly.MidPoint pos in dataPoly.midPointList) 
+		foreach (DataLowPoly.MidPoint midPoint in dataPoly.midPointList) 
 		{
 			bool isSingle = false;
 			foreach (LowPloyLevel.Piece singlePiece in LowPloyLevel.Instance.singlePieceList) 
 			{
-				if (singlePiece.index == pos.index) 
+				if (singlePiece.index == midPoint.index) 
 				{
 					// piece is only read when isSingle was set in this same pass, so a value left
 					// from an earlier midpoint is never used.
@@ -141,7 +141,7 @@ public class UIPiecesManager : MonoBehaviour
 			bool isAttach = false;
 			foreach(LowPloyLevel.Piece attachPiece in LowPloyLevel.Instance.attachPieceList) 
 			{
-				if (attachPiece.index == pos.index) 
+				if (attachPiece.index == midPoint.index) 
 				{
 					isAttach = true;
 					break;
@@ -154,12 +154,12 @@ public class UIPiecesManager : MonoBehaviour
 				if (isSingle) 
 				{
 					Vector2 position = new Vector2 (piece.x, piece.y);
-					UIPieceItem item = UIPieceItem.Create (parent, TID, pos, UIPieceItem.TYPE.SINGLE_PIECE, position);
+					UIPieceItem item = UIPieceItem.Create (parent, TID, midPoint, UIPieceItem.TYPE.SINGLE_PIECE, position);
 					_UIPieceItemList.Add (item);
 				} 
 				else 
 				{
-					UIPieceItem item = UIPieceItem.Create (_bottomUIGrid.gameObject, TID, pos, UIPieceItem.TYPE.SCVIEW_IETM, Vector2.zero);
+					UIPieceItem item = UIPieceItem.Create (_bottomUIGrid.gameObject, TID, midPoint, UIPieceItem.TYPE.SCVIEW_IETM, Vector2.zero);
 					_UIPieceItemList.Add (item);
 				}
 			}
@@ -241,8 +241,7 @@ public class UIPiecesManager : MonoBehaviour
 
 		foreach (UIPieceItem item in _UIPieceItemList) 
 		{
-			UIPieceItem.TYPE t = item.type;
-			if (t == UIPieceItem.TYPE.SINGLE_PIECE) 
+			if (item.type == UIPieceItem.TYPE.SINGLE_PIECE) 
 			{
 				item.PlayTipsAnimation ();
 			}
@@ -256,8 +255,7 @@ public class UIPiecesManager : MonoBehaviour
 	{
 		foreach (UIPieceItem item in _UIPieceItemList) 
 		{
-			UIPieceItem.TYPE t = item.type;
-			if (t == UIPieceItem.TYPE.SINGLE_PIECE) {
+			if (item.type == UIPieceItem.TYPE.SINGLE_PIECE) {
 				item.StopTipsAnimation ();
 			}
 		}

@@ -22,8 +22,8 @@ public class UIRatePanelLP : MonoBehaviour
         GameObject submitButton = transform.Find("ButtonSubmit").gameObject;
         UIEventListener.Get(submitButton).onClick = SubmitCallback;
 
-        GameObject TitleText2 = transform.Find("ButtonCancel").gameObject;
-        UIEventListener.Get(TitleText2).onClick = CloseCallBack;
+        GameObject cancelButton = transform.Find("ButtonCancel").gameObject;
+        UIEventListener.Get(cancelButton).onClick = CloseCallBack;
 
         GameObject TitleText_2 = transform.Find("TitleText_2").gameObject;
         UIEventListener.Get(TitleText_2).onClick = DontCallBack;
@@ -31,11 +31,10 @@ public class UIRatePanelLP : MonoBehaviour
         // Star_0 to Star_4 must exist in this order. Index i stands for i + 1 stars.
         for (int i = 0; i < 5; i++)
         {
-            string path = "MiddleImage/Star_" + (i);
+            string path = "MiddleImage/Star_" + i;
             Transform starButton = transform.Find(path);
             _starList.Add(starButton);
-            GameObject startButtonGo = starButton.gameObject;
-            UIEventListener.Get(startButtonGo).onClick = ButtonClick;
+            UIEventListener.Get(starButton.gameObject).onClick = ButtonClick;
         }
 
         _onPanelClosed = onPanelClosed;

@@ -35,10 +35,10 @@ public class UISettingAni : MonoBehaviour
         {
             _isCanTouch = false;
 
-            float startX = _isInOut ? _endX : _startX;
+            float targetX = _isInOut ? _endX : _startX;
             _isInOut = !_isInOut;
 
-            Tweener tweener = _target.DOLocalMoveX(startX, ANIMATION_DURATION);
+            Tweener tweener = _target.DOLocalMoveX(targetX, ANIMATION_DURATION);
             tweener.SetEase(Ease.OutBack);
             tweener.OnComplete(OnComplete);
         }

@@ -80,10 +80,7 @@ public class UISubscriptionPanel : MonoBehaviour {
         buyLablel1.gameObject.SetActive(false);
         ubLabel1.gameObject.SetActive(false);
 
-        GameObject buyLabel0_0 = buyBtn.transform.Find("Label_0").gameObject;
         buyLabel0.text = LowPolyDataManager.Instance.dataLocalizationGroup.GetText("free_trial");
-
-        GameObject UnlockLabel0_0 = ubBtn.transform.Find("Label_0").gameObject;
 
         ubLabel0.text = LowPolyDataManager.Instance.dataLocalizationGroup.GetText("unlock_all");
 
@@ -106,8 +103,7 @@ public class UISubscriptionPanel : MonoBehaviour {
         // Shows the picture currently being played, looked up by its TID in the texture pool.
         UITexture mainTexture = transform.Find("bg/MainTexture").GetComponent<UITexture>();
         string TID = LowPolyStageManager.Instance.CurrentTID;
-        Texture2D aloadImage = UITexturePoolManager.Instance.GetTexture2D(TID);
-        mainTexture.mainTexture = aloadImage;
+        mainTexture.mainTexture = UITexturePoolManager.Instance.GetTexture2D(TID);
 
     }
 

@@ -5,8 +5,8 @@ public class UITextTipsLP : MonoBehaviour
 {
     public void Init(string text)
     {
-        UILabel UILabel = base.transform.Find("Sprite/Label").GetComponent<UILabel>();
-        UILabel.text = text;
+        UILabel label = transform.Find("Sprite/Label").GetComponent<UILabel>();
+        label.text = text;
 
         float fadeOutTime = 1.3f;
         NGUIUIHelper.FadeOut(gameObject, 0.8f, 0.5f);

@@ -118,13 +118,11 @@ public class UITexturePoolManager : MonoBehaviour
 
 	private string GenBgPath(int i)
 	{
-		string path = LowPolyUIManager.Instance.GetSmallBgImagePath(i);
-		return path;
+		return LowPolyUIManager.Instance.GetSmallBgImagePath(i);
 	}
 
 	private string GenKeyByTID(string TID)
 	{
-		string path = LowPolyUIManager.Instance.GetColorImagePath(TID);
-		return path;
+		return LowPolyUIManager.Instance.GetColorImagePath(TID);
 	}
 }

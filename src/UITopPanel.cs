@@ -175,9 +175,9 @@ public class UITopPanel : MonoBehaviour {
 
     private void DropPiecesClick(GameObject button) {
         // Nothing happens when the level has no loose pieces.
-        bool enable = LowPloyLevel.Instance.IsHadSinglePieces();
+        bool hasSinglePieces = LowPloyLevel.Instance.IsHadSinglePieces();
 
-        if (enable) {
+        if (hasSinglePieces) {
 			LowPloyLevel.Instance.ClearSinglePieces();
 			LowPolyManager.Instance.DropSinglePieces();
 		}
@@ -204,8 +204,8 @@ public class UITopPanel : MonoBehaviour {
     /// The count badge shows only for non-VIP players with hints on. VIP players never see it.
     /// </summary>
     public void UpdateHintState() {
-        int defaultHintCount = LowPolyPlayer.Instance.GetTipsLeftTimes();
-        UpdateLeftHintCount(defaultHintCount);
+        int leftHintCount = LowPolyPlayer.Instance.GetTipsLeftTimes();
+        UpdateLeftHintCount(leftHintCount);
 
         bool enable = LowPolyPlayer.Instance.GetTipsOn();
         _HintEnable.enabled = enable;
@@ -308,14 +308,14 @@ public class UITopPanel : MonoBehaviour {
         LowPolyUIManager.Instance.UISettingPlayOut();
 
         bool isVip = LowPolyPlayer.Instance.GetVip();
-        int defaultHints = LowPolyPlayer.Instance.GetTipsLeftTimes();
+        int leftHints = LowPolyPlayer.Instance.GetTipsLeftTimes();
         // A non-VIP player with no hints left gets the video offer instead, and the toggle stays
         // as it was. VIP players toggle whatever the count.
-        if (!isVip && defaultHints <= 0) {
-            string tip1 = LowPolyDataManager.Instance.dataLocalizationGroup.GetText("free_hints");
-            string tip2 = LowPolyDataManager.Instance.dataLocalizationGroup.GetText("watch_video_hints");
+        if (!isVip && leftHints <= 0) {
+            string title = LowPolyDataManager.Instance.dataLocalizationGroup.GetText("free_hints");
+            string content = LowPolyDataManager.Instance.dataLocalizationGroup.GetText("watch_video_hints");
 
-            LowPolyUIManager.Instance.ShowUIConfirmPanel(WatchVideoSuccessCallback, true, tip1, tip2);
+            LowPolyUIManager.Instance.ShowUIConfirmPanel(WatchVideoSuccessCallback, true, title, content);
             return;
         }
 
@@ -357,7 +357,7 @@ public class UITopPanel : MonoBehaviour {
         string TID = LowPolyStageManager.Instance.CurrentTID;
         string path = LowPolyUIManager.Instance.GetProgressImagePath(TID);
         // The width is passed for both sides, so the saved progress image is square.
-        Texture2D texture = CaptureScreenHelper.CaptureScreen(path, LowPolyConfig.TEXTURE_SAVE_WIDTH, LowPolyConfig.TEXTURE_SAVE_WIDTH);
+        CaptureScreenHelper.CaptureScreen(path, LowPolyConfig.TEXTURE_SAVE_WIDTH, LowPolyConfig.TEXTURE_SAVE_WIDTH);
 
 
         yield return null;

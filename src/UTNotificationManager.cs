@@ -20,12 +20,12 @@ public class UTNotificationManager : MonoBehaviour {
     }
 
     public void Load() {
-        var TID = 1;
+        var id = 1;
         Manager.Instance.Initialize(true, 0, false);
         Manager.Instance.SetNotificationsEnabled(true);
         // The reminder always uses id 1. Cancelling that id first means calling Load again
         // reschedules one reminder rather than adding another.
-        Manager.Instance.CancelNotification(TID);
+        Manager.Instance.CancelNotification(id);
 
         var title = LowPolyDataManager.Instance.dataLocalizationGroup.GetText("notification_title");
         var content = LowPolyDataManager.Instance.dataLocalizationGroup.GetText("notification");
@@ -34,7 +34,7 @@ public class UTNotificationManager : MonoBehaviour {
         // reminder fires at 20:00 the next day. For example, at 10:00 it is 14*3600 + 72000 =
         // 122400 s.
         int timeCOunt = (int)TimeHelper.GetTodayLeftSecond() + 20 * 3600;
-        Manager.Instance.ScheduleNotificationRepeating(timeCOunt, LowPolyConfig.DAY_SECOND, title, content, TID, null, "lowpoly_notification_profile");
+        Manager.Instance.ScheduleNotificationRepeating(timeCOunt, LowPolyConfig.DAY_SECOND, title, content, id, null, "lowpoly_notification_profile");
     }
 
 }
